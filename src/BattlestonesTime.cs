@@ -1,0 +1,83 @@
+using UnityEngine;
+using System;
+using System.Net.Sockets;
+using System.IO;
+using System.Globalization;
+
+public class BattlestonesTime : MonoBehaviour {
+
+    private bool hasGottenOnlineTime;
+	private float timeAtPause;
+    private DateTime onlineDate = DateTime.UtcNow;
+    
+	// Use this for initialization
+	void Start () {
+	}
+
+    private DateTime GetDummyDate()
+    {
+       return DateTime.UtcNow;
+    }
+
+    private void GetOnlineDate()
+    {
+        DateTime dummyDate = DateTime.UtcNow;
+        hasGottenOnlineTime = false;
+
+        try
+        {
+            TcpClient client = new TcpClient("time.nist.gov", 13);
+            client.ReceiveTimeout = 5000;
+
+            using (StreamReader reader = new StreamReader(client.GetStream()))
+            {
+                string response = reader.ReadToEnd();
+                string utcDateTimeString = response.Substring(7, 17);
+                DateTime utcDateTime = DateTime.ParseExact(utcDateTimeString, "yy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal);
+                dummyDate = utcDateTime;
+            }
+            hasGottenOnlineTime = true;
+        }
+        catch
+        {
+        }
+
+        this.onlineDate = dummyDate;
+    }
+
+	public void LockTimeAtPause()
+	{
+		timeAtPause = Time.realtimeSinceStartup;
+	}
+
+	public float GetPausedDuration()
+	{
+		return Time.realtimeSinceStartup - timeAtPause;
+	}
+    
+    public bool PollForOnlineTime()
+    {
+        GetOnlineDate();
+
+        return hasGottenOnlineTime;
+    }
+
+    public DateTime GetTimeStamp()
+    {
+        return onlineDate;
+    }
+
+    public DateTime GetTimeStamp(int toMinusInMinutes)
+    {
+        DateTime storeDate = this.onlineDate;
+        storeDate = storeDate.AddMinutes(-toMinusInMinutes);
+        return storeDate;
+    }
+
+    public int GetTimeDifference(DateTime previousDateTime)
+    {
+        TimeSpan timeDif = this.onlineDate.Subtract(previousDateTime);
+        int result = (int)timeDif.TotalMinutes;
+        return result;
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class LockScript : MonoBehaviour
+{
+    public LockScript()
+    {
+    }
+
+    /// <summary>
+    /// Unlocking a slot just hides the lock overlay.
+    /// </summary>
+    public void SlotUnlocked()
+    {
+        gameObject.SetActive(false);
+    }
+}
