@@ -9,6 +9,7 @@ public class BattlestonesTime : MonoBehaviour {
     private bool hasGottenOnlineTime;
 	private float timeAtPause;
     private DateTime onlineDate = DateTime.UtcNow;
+    public bool useOnlineTime; // off in this build: no run or test reaches time.nist.gov, this machine's clock is used
     
 	// Use this for initialization
 	void Start () {
@@ -23,6 +24,7 @@ public class BattlestonesTime : MonoBehaviour {
     {
         DateTime dummyDate = DateTime.UtcNow;
         hasGottenOnlineTime = false;
+        if (!useOnlineTime) { onlineDate = GetDummyDate(); return; }
 
         try
         {

@@ -1,0 +1,49 @@
+// The console start: builds the scene, then reads the player's commands one a line from standard input.
+using System;
+using System.IO;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string saveDir = Path.Combine(Directory.GetCurrentDirectory(), "save");
+		int seed = 0;
+		for(int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if(args[i] == "--save") saveDir = Path.GetFullPath(args[i + 1]);
+			else if(args[i] == "--seed") seed = int.Parse(args[i + 1]);
+			else
+			{
+				Console.Error.WriteLine("usage: Host [--save DIR] [--seed N] < commands");
+				return 2;
+			}
+		}
+
+		GameHost.Start(saveDir, seed);
+		Console.WriteLine("Ready. Commands: " + GameHost.Commands);
+		bool echo = Console.IsInputRedirected;
+		string line;
+		while((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if(line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
+			if(echo)
+			{
+				Console.WriteLine("> " + line);
+			}
+			string output = GameHost.Execute(line);
+			if(output.Length > 0)
+			{
+				Console.WriteLine(output);
+			}
+			if(GameHost.quit)
+			{
+				break;
+			}
+		}
+		return 0;
+	}
+}

@@ -1,0 +1,38 @@
+// Stand-in for Google Play Games (PlayGamesPlatform): keeps incremental achievement steps, answers callbacks with true, and prints a board's kept score for ShowLeaderboardUI.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GooglePlayGames
+{
+	public class PlayGamesPlatform
+	{
+		public static PlayGamesPlatform Instance { get; private set; }
+
+		// Steps reported so far, by achievement id.
+		public Dictionary<string, int> steps = new Dictionary<string, int>();
+
+		static PlayGamesPlatform()
+		{
+			Instance = new PlayGamesPlatform();
+			Engine.Resetting += () => Instance = new PlayGamesPlatform();
+		}
+
+		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
+		{
+			int kept;
+			this.steps.TryGetValue(achievementID, out kept);
+			this.steps[achievementID] = kept + steps;
+			callback(true);
+		}
+
+		public void ShowLeaderboardUI(string lbId)
+		{
+			long best;
+			if (Social.scores.TryGetValue(lbId, out best))
+				Console.WriteLine("Leaderboard " + lbId + ": best score " + best);
+			else
+				Console.WriteLine("Leaderboard " + lbId + ": no scores");
+		}
+	}
+}

@@ -1,0 +1,4 @@
+// Stand-in for Photon PUN classic (TypedLobby): the default lobby.
+public class TypedLobby
+{
+}

@@ -1,0 +1,5 @@
+// Stand-in for Unibill (UnibillState): how initialisation went.
+public enum UnibillState
+{
+	SUCCESS
+}

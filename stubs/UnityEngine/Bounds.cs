@@ -1,0 +1,20 @@
+// Stand-in for the Unity engine (UnityEngine): an axis-aligned box in world space.
+using System;
+
+namespace UnityEngine
+{
+	public struct Bounds
+	{
+		public Vector3 center, extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			this.center = center;
+			extents = size * 0.5f;
+		}
+
+		public Vector3 size { get { return extents * 2f; } }
+		public Vector3 min { get { return center - extents; } }
+		public Vector3 max { get { return center + extents; } }
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine (UnityEngine): how Rigidbody.AddForce applies its vector.
+using System;
+
+namespace UnityEngine
+{
+	public enum ForceMode
+	{
+		Force = 0,
+		Acceleration = 5,
+		Impulse = 1,
+		VelocityChange = 2
+	}
+}
