@@ -9,9 +9,9 @@ using UnityEngine;
 
 public static class GameHost
 {
-	public const string Commands = "click NAME, drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME, key KEY[+KEY], wait SECONDS, show, quit";
+	public const string Commands = "click NAME (or a button's caption), drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME, key KEY[+KEY], wait SECONDS, show, quit";
 	const float startSeconds = 1f;	//frames run after loading, so the first screen has settled
-	const float settleSeconds = 0.7f;	//frames run after each command, so its result shows (popups grow in 0.5 s)
+	const float settleSeconds = 1f;	//frames run after each command, so its result shows (a popup can wait 0.5 s for another to close, then grow in 0.5 s)
 	const float swipeSeconds = 0.2f;
 
 	public static bool quit;
@@ -49,13 +49,13 @@ public static class GameHost
 		{
 			switch(command)
 			{
-			case "click": return Settled(Click(rest));
-			case "drag": return Settled(Drag(rest));
-			case "pick": return Settled(Pick(rest));
-			case "type": return Settled(Type(rest));
-			case "swipe": return Settled(Swipe(rest));
-			case "tap": return Settled(Tap(rest));
-			case "key": return Settled(Key(rest));
+			case "click": return Click(rest);
+			case "drag": return Drag(rest);
+			case "pick": return Pick(rest);
+			case "type": return Type(rest);
+			case "swipe": return Swipe(rest);
+			case "tap": return Tap(rest);
+			case "key": return Key(rest);
 			case "wait":
 				float seconds;
 				if(!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
@@ -66,6 +66,7 @@ public static class GameHost
 				return "";
 			case "show": return Show();
 			case "quit":
+				Engine.SendToAll("OnApplicationQuit");
 				quit = true;
 				return "";
 			default:
@@ -78,7 +79,8 @@ public static class GameHost
 		}
 	}
 
-	static string Settled(string output)
+	// What a command that acted prints, once the frames that show its result have run
+	static string Done(string output)
 	{
 		Wait(settleSeconds);
 		return output;
@@ -97,7 +99,7 @@ public static class GameHost
 		{
 			return go.name + " is not on screen";
 		}
-		return UICamera.Click(go) ? "clicked " + go.name : go.name + " takes no clicks";
+		return UICamera.Click(go) ? Done("clicked " + go.name) : go.name + " takes no clicks";
 	}
 
 	static string Drag(string rest)
@@ -115,13 +117,13 @@ public static class GameHost
 		}
 		if(item == null || onto == null)
 		{
-			return "drag needs two object names: drag NAME ONTO";
+			return "drag NAME ONTO: found no two objects in '" + rest + "' (type show to see what is on screen)";
 		}
 		if(!OnScreen(item))
 		{
 			return item.name + " is not on screen";
 		}
-		return UICamera.Drag(item, onto) ? "dragged " + item.name + " onto " + onto.name : item.name + " could not be dragged";
+		return UICamera.Drag(item, onto) ? Done("dragged " + item.name + " onto " + onto.name) : item.name + " could not be dragged";
 	}
 
 	static string Pick(string rest)
@@ -135,7 +137,7 @@ public static class GameHost
 				string item = rest.Substring(split + 1);
 				if(popup.Pick(item))
 				{
-					return "picked " + item + " in " + go.name;
+					return Done("picked " + item + " in " + go.name);
 				}
 				return go.name + " has no item '" + item + "' to pick" + (popup.items.Count > 0 ? " (items: " + string.Join(" | ", popup.items) + ")" : "");
 			}
@@ -153,7 +155,7 @@ public static class GameHost
 			{
 				string text = split < rest.Length ? rest.Substring(split + 1) : "";
 				input.value = text;
-				return "typed '" + text + "' into " + go.name;
+				return Done("typed '" + text + "' into " + go.name);
 			}
 		}
 		return "type needs a text input: type INPUT TEXT";
@@ -205,7 +207,7 @@ public static class GameHost
 			Touch(TouchPhase.Moved, new Vector2(start.x + dx * i / steps, start.y + dy * i / steps));
 		}
 		Touch(TouchPhase.Ended, new Vector2(start.x + dx, start.y + dy));
-		return "swiped " + dx + "," + dy + " in " + seconds + " s from " + from;
+		return Done("swiped " + dx + "," + dy + " in " + seconds + " s from " + from);
 	}
 
 	static string Tap(string rest)
@@ -231,7 +233,7 @@ public static class GameHost
 		}
 		Touch(TouchPhase.Began, point);
 		Touch(TouchPhase.Ended, point);
-		return "tapped " + what;
+		return Done("tapped " + what);
 	}
 
 	static string Key(string rest)
@@ -251,7 +253,7 @@ public static class GameHost
 			Engine.PressKey(key);
 		}
 		Engine.Frame();
-		return "pressed " + rest;
+		return Done("pressed " + rest);
 	}
 
 	static void Touch(TouchPhase phase, Vector2 point)
@@ -327,7 +329,24 @@ public static class GameHost
 				bestRank = rank;
 			}
 		}
-		return best;
+		return best != null ? best : Captioned(path.Trim());
+	}
+
+	// A button on screen whose caption is the text, for buttons that share a name (stage buttons)
+	static GameObject Captioned(string text)
+	{
+		foreach(GameObject go in Engine.SceneObjects())
+		{
+			if(go.GetComponent<UIButton>() != null && OnScreen(go))
+			{
+				UILabel caption = Caption(go.transform, new HashSet<UILabel>());
+				if(caption != null && Text(caption.text) == text)
+				{
+					return go;
+				}
+			}
+		}
+		return null;
 	}
 
 	static bool Above(Transform t, string[] parts, int index)
@@ -397,7 +416,7 @@ public static class GameHost
 		{
 			if(go.transform.parent == null)
 			{
-				Walk(go.transform, sb, "", sections, used);
+				Walk(go.transform, sb, "", sections, used, new List<string>());
 			}
 		}
 		ShowBattle(sb);
@@ -432,20 +451,32 @@ public static class GameHost
 		return sections;
 	}
 
-	static void Walk(Transform t, StringBuilder sb, string indent, HashSet<GameObject> sections, HashSet<UILabel> used)
+	// Widgets are listed under the nearest panel or popup above them, with the drop targets last
+	static void Walk(Transform t, StringBuilder sb, string indent, HashSet<GameObject> sections, HashSet<UILabel> used, List<string> drops)
 	{
 		GameObject go = t.gameObject;
 		if(!go.activeSelf || ZeroScale(t))
 		{
 			return;
 		}
+		UIDragDropContainer container = go.GetComponent<UIDragDropContainer>();
+		Collider area = go.GetComponent<Collider>();
+		if(container != null && (area == null || area.enabled))
+		{
+			drops.Add(go.name);
+		}
 		if(sections.Contains(go))
 		{
 			StringBuilder inner = new StringBuilder();
+			List<string> innerDrops = new List<string>();
 			Widget(go, inner, indent + "  ", used);
 			foreach(Transform child in t)
 			{
-				Walk(child, inner, indent + "  ", sections, used);
+				Walk(child, inner, indent + "  ", sections, used, innerDrops);
+			}
+			if(innerDrops.Count > 0)
+			{
+				inner.Append(indent).Append("  drop onto: ").Append(string.Join(", ", innerDrops)).Append('\n');
 			}
 			if(inner.Length > 0)
 			{
@@ -456,7 +487,7 @@ public static class GameHost
 		Widget(go, sb, indent, used);
 		foreach(Transform child in t)
 		{
-			Walk(child, sb, indent, sections, used);
+			Walk(child, sb, indent, sections, used, drops);
 		}
 	}
 
@@ -475,6 +506,34 @@ public static class GameHost
 				sb.Append(" \"").Append(text).Append('"');
 			}
 			sb.Append(button.isEnabled ? "\n" : " (off)\n");
+			return;
+		}
+		UIDragDropItem drag = go.GetComponent<UIDragDropItem>();
+		if(drag != null && visible)
+		{
+			if(drag.enabled)
+			{
+				UISprite sprite = go.GetComponent<UISprite>();
+				UILabel caption = Caption(go.transform, used);
+				sb.Append(indent).Append('<').Append(go.name).Append('>');
+				if(sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+				{
+					sb.Append(' ').Append(sprite.spriteName);
+				}
+				if(caption != null)
+				{
+					sb.Append(" \"").Append(Text(caption.text)).Append('"');
+				}
+				for(Transform t = go.transform.parent; t != null; t = t.parent)
+				{
+					if(t.GetComponent<UIDragDropContainer>() != null)
+					{
+						sb.Append(" in ").Append(t.gameObject.name);
+						break;
+					}
+				}
+				sb.Append('\n');
+			}
 			return;
 		}
 		UIPopupList popup = go.GetComponent<UIPopupList>();
@@ -553,14 +612,27 @@ public static class GameHost
 			return;
 		}
 		StringBuilder stones = new StringBuilder();
-		RockControllerScript active = ActiveStone();
+		RockControllerScript active = game.GetState() == "Your Turn" ? ActiveStone() : null;
 		Stones(stones, "blue", game.blueRocks, active, game.GetPlayerID() == 1);
 		Stones(stones, "red", game.redRocks, active, game.GetPlayerID() == 0);
 		if(stones.Length == 0)
 		{
 			return;
 		}
-		sb.Append("== Battle: ").Append(game.GetState()).Append(" ==\n").Append(stones);
+		sb.Append(game.GetState().Length > 0 ? "== Battle (" + game.GetState() + ") ==\n" : "== Battle ==\n").Append(stones);
+
+		List<string> texts = new List<string>();
+		foreach(GameObject go in Engine.SceneObjects())
+		{
+			if(go.GetComponent<GUITextController>() != null && go.activeInHierarchy)
+			{
+				texts.Add(go.GetComponent<TextMesh>().text);
+			}
+		}
+		if(texts.Count > 0)
+		{
+			sb.Append("  texts: ").Append(string.Join(", ", texts)).Append('\n');
+		}
 
 		List<string> loot = new List<string>();
 		GameObject scene = GameObject.Find("SceneController");
@@ -597,6 +669,8 @@ public static class GameHost
 					.Append(" lv ").Append(rock.rockData.GetCurrentLevel());
 			}
 			sb.Append("  HP ").Append(rock.hitpoints).Append('/').Append(rock.maxHealth);
+			Vector2 point = ScreenPoint(rock.transform.position);
+			sb.Append("  at ").Append(Mathf.RoundToInt(point.x)).Append(',').Append(Mathf.RoundToInt(point.y));
 			if(!rock.isAlive())
 			{
 				sb.Append("  dead");

@@ -8,10 +8,10 @@ public static class Program
 	{
 		string saveDir = Path.Combine(Directory.GetCurrentDirectory(), "save");
 		int seed = 0;
-		for(int i = 0; i + 1 < args.Length; i += 2)
+		for(int i = 0; i < args.Length; i += 2)
 		{
-			if(args[i] == "--save") saveDir = Path.GetFullPath(args[i + 1]);
-			else if(args[i] == "--seed") seed = int.Parse(args[i + 1]);
+			if(i + 1 < args.Length && args[i] == "--save") saveDir = Path.GetFullPath(args[i + 1]);
+			else if(i + 1 < args.Length && args[i] == "--seed" && int.TryParse(args[i + 1], out seed)) continue;
 			else
 			{
 				Console.Error.WriteLine("usage: Host [--save DIR] [--seed N] < commands");
@@ -41,9 +41,10 @@ public static class Program
 			}
 			if(GameHost.quit)
 			{
-				break;
+				return 0;
 			}
 		}
+		GameHost.Execute("quit");
 		return 0;
 	}
 }

@@ -35,18 +35,18 @@ public static class UiPrefabs
 		GameObject go = new GameObject(name);
 		BattleMenuButton card = go.AddComponent<BattleMenuButton>();
 		// The stage name is the play button's caption.
-		UIButton play = SceneParts.Button("PlayStage", go, card, "LoadLevel");
+		UIButton play = SceneBuilder.Button("PlayStage", go, card, "LoadLevel");
 		card.cost = play.GetComponent<UISprite>();
-		card.title = SceneParts.Label("StageName", play.gameObject, string.Empty);
-		card.energyValue = SceneParts.Label("EnergyCost", play.gameObject, string.Empty);
-		card.energySprite = SceneParts.Sprite("EnergyIcon", play.gameObject, "energy");
-		card.keySprite = SceneParts.Sprite("KeyIcon", play.gameObject, "key bronze Flat");
-		card.lockSprite = SceneParts.Sprite("LockIcon", play.gameObject, "lock");
+		card.title = SceneBuilder.Label("StageName", play.gameObject, string.Empty);
+		card.energyValue = SceneBuilder.Label("EnergyCost", play.gameObject, string.Empty);
+		card.energySprite = SceneBuilder.Sprite("EnergyIcon", play.gameObject, "energy");
+		card.keySprite = SceneBuilder.Sprite("KeyIcon", play.gameObject, "key bronze Flat");
+		card.lockSprite = SceneBuilder.Sprite("LockIcon", play.gameObject, "lock");
 		card.enemyIcons = new UISprite[5];
 		for (int i = 0; i < 5; i++)
-			card.enemyIcons[i] = SceneParts.Sprite("Enemy" + (i + 1), go, string.Empty);
+			card.enemyIcons[i] = SceneBuilder.Sprite("Enemy" + (i + 1), go, string.Empty);
 		if (legendary)
-			SceneParts.Button("LeaderboardButton", go, card, "LoadLeaderboard");
+			SceneBuilder.Button("LeaderboardButton", go, card, "LoadLeaderboard");
 		return go;
 	}
 
@@ -57,10 +57,10 @@ public static class UiPrefabs
 		GameObject go = new GameObject("InventoryButton");
 		go.AddComponent<UISprite>().atlas = stoneAtlas;
 		InventoryDragButton cell = go.AddComponent<InventoryDragButton>();
-		cell.background = SceneParts.Sprite("Background", go, "single inventory slot");
-		cell.selectedSprite = SceneParts.Sprite("Selected", go, "selected");
-		cell.levelIndicator = SceneParts.Sprite("LevelIndicator", go, "level");
-		cell.levelLabel = SceneParts.Label("Level", go, string.Empty);
+		cell.background = SceneBuilder.Sprite("Background", go, "single inventory slot");
+		cell.selectedSprite = SceneBuilder.Sprite("Selected", go, "selected");
+		cell.levelIndicator = SceneBuilder.Sprite("LevelIndicator", go, "level");
+		cell.levelLabel = SceneBuilder.Label("Level", go, string.Empty);
 		cell.itemAtlas = itemAtlas;
 		return go;
 	}
@@ -71,7 +71,7 @@ public static class UiPrefabs
 		GameObject go = new GameObject("RewardIcon");
 		go.AddComponent<UISprite>();
 		go.AddComponent<RewardSpriteData>();
-		SceneParts.Label("Count", go, string.Empty);
+		SceneBuilder.Label("Count", go, string.Empty);
 		return go;
 	}
 }

@@ -8,8 +8,7 @@ using UnityEngine;
 public static class WorldPrefabs
 {
 	//Stone shape
-	public const float stoneRadius = 2.5f;
-	public const float stoneMass = 1f;
+	const float stoneRadius = 2.5f;
 	static readonly Vector3 healthDisplayOffset = new Vector3(0f, 1f, 3.5f);
 
 	//Ability strengths (scaled by level in the ability scripts, doubled on a Mega proc)
@@ -54,7 +53,7 @@ public static class WorldPrefabs
 	static readonly Type[] familyAbilities = { typeof(FireAbility), typeof(WaterAbility), typeof(EarthAbility), typeof(HealAbility), typeof(LightningAbility),
 		typeof(BloodlustAbility), typeof(LifestealAbility), typeof(ShadowcopyAbility), typeof(PoisonAbility), typeof(ResurrectionAbility) };
 	static readonly string[] lootNames = { "Mineral", "BronzeExp", "SilverExp", "GoldExp", "SilverEvo", "GoldEvo", "BronzeKey", "SilverKey", "GoldKey", "Energy", "Ruby" };
-	public const int stoneCount = 42;
+	const int stoneCount = 42;
 
 	public static GameObject[] rocks;
 	public static GameObject[] terrain;
@@ -70,52 +69,50 @@ public static class WorldPrefabs
 
 	public static void Build()
 	{
-		inGamePopUp = Template(FloatingText());
-		stoneFreeze = Template(Effect("StoneFreeze", freezeSeconds, true));
-		stoneDeath = Template(Effect("StoneDeath", deathSeconds, true));
-		hitEffect = Template(Effect("StoneHit", hitSeconds, false));
+		inGamePopUp = Engine.MakeTemplate(FloatingText());
+		stoneFreeze = Engine.MakeTemplate(Effect("StoneFreeze", freezeSeconds, true));
+		stoneDeath = Engine.MakeTemplate(Effect("StoneDeath", deathSeconds, true));
+		hitEffect = Engine.MakeTemplate(Effect("StoneHit", hitSeconds, false));
 
 		terrain = new GameObject[2];
 		for(int i = 0; i < terrain.Length; i++)
 		{
-			terrain[i] = Template(Terrain("Terrain_" + i));
+			terrain[i] = Engine.MakeTemplate(Terrain("Terrain_" + i));
 		}
 
-		playerResource = new GameObject("PlayerResource");
+		playerResource = Engine.MakeTemplate(new GameObject("PlayerResource"));
 		playerResource.AddComponent<InGameResourceController>();
-		Template(playerResource);
 
 		loot = new GameObject[lootNames.Length];
 		for(int i = 0; i < loot.Length; i++)
 		{
-			loot[i] = Template(Loot(lootNames[i], i, i == 0 ? bronzeMoneyValue : itemValue));
+			loot[i] = Engine.MakeTemplate(Loot(lootNames[i], i, i == 0 ? bronzeMoneyValue : itemValue));
 		}
-		silverMoney = Template(Loot("SilverMineral", 0, silverMoneyValue));
-		goldMoney = Template(Loot("GoldMineral", 0, goldMoneyValue));
+		silverMoney = Engine.MakeTemplate(Loot("SilverMineral", 0, silverMoneyValue));
+		goldMoney = Engine.MakeTemplate(Loot("GoldMineral", 0, goldMoneyValue));
 
 		GameObject marker = new GameObject("Primary_Marker");
 		marker.AddComponent<MeshRenderer>();
-		Engine.RegisterResource("Primary_Marker", Template(marker));
+		Engine.RegisterResource("Primary_Marker", Engine.MakeTemplate(marker));
 
 		GameObject tracer = new GameObject("TracerPrefab");
 		tracer.AddComponent<PhotonView>();
 		tracer.AddComponent<NetworkTracerScript>();
-		tracer.AddComponent<Rigidbody>();
-		Engine.RegisterResource("TracerPrefab", Template(tracer));
+		tracer.AddComponent<Rigidbody>().useGravity = false;
+		Engine.RegisterResource("TracerPrefab", Engine.MakeTemplate(tracer));
 
 		rocks = new GameObject[stoneCount];
 		pandaroMeshes = new GameObject[stoneCount];
 		for(int i = 0; i < stoneCount; i++)
 		{
-			rocks[i] = Template(Rock(i));
-			pandaroMeshes[i] = Template(PandaroMesh(StoneName(i)));
+			rocks[i] = Engine.MakeTemplate(Rock(i));
+			pandaroMeshes[i] = Engine.MakeTemplate(PandaroMesh(StoneName(i)));
 		}
 	}
 
 	public static AudioClip Clip(string name, float seconds)
 	{
-		AudioClip clip = AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
-		return clip;
+		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 	}
 
 	//The atlas name DescriptionScript gives the id: Dragon_0 ... Exp_0, Mineral_0, Evolution_1, None, Panda_0
@@ -136,9 +133,7 @@ public static class WorldPrefabs
 		GameObject stone = Child(root, "Stone", Vector3.zero);
 		RockControllerScript rock = stone.AddComponent<RockControllerScript>();
 		stone.AddComponent<MarkerScript>();
-		Rigidbody body = stone.AddComponent<Rigidbody>();
-		body.mass = stoneMass;
-		body.useGravity = false;
+		stone.AddComponent<Rigidbody>().useGravity = false;	//the turn code freezes or frees the stone's height
 		stone.AddComponent<SphereCollider>().radius = stoneRadius;
 		stone.AddComponent<MeshRenderer>();
 		rock.inGamePopUp = inGamePopUp;
@@ -290,14 +285,9 @@ public static class WorldPrefabs
 		return child;
 	}
 
-	static GameObject Template(GameObject go)
-	{
-		return Engine.MakeTemplate(go);
-	}
-
-	//Inspector fields the scripts keep private ([SerializeField])
+	//An inspector field the script keeps private ([SerializeField])
 	static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

@@ -9,7 +9,7 @@ public class BattlestonesTime : MonoBehaviour {
     private bool hasGottenOnlineTime;
 	private float timeAtPause;
     private DateTime onlineDate = DateTime.UtcNow;
-    public bool useOnlineTime; // off in this build: no run or test reaches time.nist.gov, this machine's clock is used
+    public string timeServer = "time.nist.gov";
     
 	// Use this for initialization
 	void Start () {
@@ -24,11 +24,10 @@ public class BattlestonesTime : MonoBehaviour {
     {
         DateTime dummyDate = DateTime.UtcNow;
         hasGottenOnlineTime = false;
-        if (!useOnlineTime) { onlineDate = GetDummyDate(); return; }
 
         try
         {
-            TcpClient client = new TcpClient("time.nist.gov", 13);
+            TcpClient client = new TcpClient(timeServer, 13);
             client.ReceiveTimeout = 5000;
 
             using (StreamReader reader = new StreamReader(client.GetStream()))

@@ -188,7 +188,7 @@ public class SaveControllerScript : MonoBehaviour
 		foreach (string entry in text.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] values = entry.Split(',');
-			RockData stone = new RockData(int.Parse(values[0]), int.Parse(values[1]), false);
+			RockData stone = new RockData(int.Parse(values[0]), int.Parse(values[1]), true);
 			// A new stone has no exp, so its exp is what it needs now less what was left to need.
 			stone.AddEXP(stone.GetExpToNextLevel() - int.Parse(values[2]));
 			stones.Add(stone);
