@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// Starts the host's scene on a new save folder for each test, and ends it after.
+public abstract class GameTest : IDisposable
+{
+	protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Directory.CreateDirectory(saveDir);
+		GameHost.Start(saveDir, 1);
+	}
+
+	protected string Run(params string[] commands)
+	{
+		string output = "";
+		foreach (string command in commands)
+		{
+			output += GameHost.Execute(command) + "\n";
+		}
+		return output;
+	}
+
+	protected void Restart()
+	{
+		GameHost.Start(saveDir, 1);
+	}
+
+	protected static SaveControllerScript Save
+	{
+		get { return Controllers.GetSaveController(); }
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Directory.Delete(saveDir, true);
+	}
+}
