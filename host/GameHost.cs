@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class GameHost
 {
-	public const string Commands = "click NAME (or a button's caption), drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME, key KEY[+KEY], wait SECONDS, show, quit";
+	public const string Commands = "click NAME (or a button's caption), doubleclick NAME, drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME, key KEY[+KEY], wait SECONDS, show, quit";
 	const float startSeconds = 1f;	//frames run after loading, so the first screen has settled
 	const float settleSeconds = 1f;	//frames run after each command, so its result shows (a popup can wait 0.5 s for another to close, then grow in 0.5 s)
 	const float swipeSeconds = 0.2f;
@@ -49,7 +49,8 @@ public static class GameHost
 		{
 			switch(command)
 			{
-			case "click": return Click(rest);
+			case "click": return Click(rest, 1);
+			case "doubleclick": return Click(rest, 2);
 			case "drag": return Drag(rest);
 			case "pick": return Pick(rest);
 			case "type": return Type(rest);
@@ -88,7 +89,8 @@ public static class GameHost
 
 	// --------------------------------------------------------------- UI commands
 
-	static string Click(string name)
+	// Two taps a frame apart make a double tap
+	static string Click(string name, int taps)
 	{
 		GameObject go = Find(name);
 		if(go == null)
@@ -99,7 +101,16 @@ public static class GameHost
 		{
 			return go.name + " is not on screen";
 		}
-		return UICamera.Click(go) ? Done("clicked " + go.name) : go.name + " takes no clicks";
+		if(!UICamera.Click(go))
+		{
+			return go.name + " takes no clicks";
+		}
+		for(int i = 1; i < taps; i++)
+		{
+			Engine.Frame();
+			UICamera.Click(go);
+		}
+		return Done("clicked " + go.name);
 	}
 
 	static string Drag(string rest)
@@ -304,8 +315,33 @@ public static class GameHost
 				return rocks != null && n >= 1 && n <= rocks.Count && rocks[n - 1] != null ? rocks[n - 1].transform : null;
 			}
 		}
+		foreach(GameObject item in Loot())
+		{
+			if(Named(item, name))
+			{
+				return item.transform;
+			}
+		}
 		GameObject go = Find(name);
 		return go != null ? go.transform : null;
+	}
+
+	// The loot waiting to be tapped (a picked-up one turns its collider off as it flies to the chest)
+	static List<GameObject> Loot()
+	{
+		List<GameObject> loot = new List<GameObject>();
+		GameObject scene = GameObject.Find("SceneController");
+		if(scene != null)
+		{
+			foreach(ResourceObjectController item in scene.GetComponentsInChildren<ResourceObjectController>())
+			{
+				if(item.GetComponent<Collider>().enabled)
+				{
+					loot.Add(item.gameObject);
+				}
+			}
+		}
+		return loot;
 	}
 
 	// --------------------------------------------------------------- Finding objects
@@ -357,7 +393,9 @@ public static class GameHost
 			{
 				return false;
 			}
-			if(Named(t.gameObject, parts[index]))
+			// A part may also be the caption of a button on that object: "Puzzle Mode/LeaderboardButton"
+			GameObject captioned = Captioned(parts[index]);
+			if(Named(t.gameObject, parts[index]) || captioned != null && captioned.transform.parent == t)
 			{
 				index--;
 			}
@@ -461,9 +499,15 @@ public static class GameHost
 		}
 		UIDragDropContainer container = go.GetComponent<UIDragDropContainer>();
 		Collider area = go.GetComponent<Collider>();
-		if(container != null && (area == null || area.enabled))
+		if(container != null)
 		{
-			drops.Add(go.name);
+			// a locked target shows (off); a bag counts its empty cells (disabled items)
+			int free = 0;
+			foreach(UIDragDropItem cell in go.GetComponentsInChildren<UIDragDropItem>())
+			{
+				free += cell.enabled ? 0 : 1;
+			}
+			drops.Add(go.name + (area == null || area.enabled ? "" : " (off)") + (free > 0 ? " (" + free + " free cells)" : ""));
 		}
 		if(sections.Contains(go))
 		{
@@ -503,7 +547,7 @@ public static class GameHost
 			sb.Append(indent).Append('[').Append(go.name).Append(']');
 			if(text.Length > 0 && text != go.name)
 			{
-				sb.Append(" \"").Append(text).Append('"');
+				sb.Append(" \"").Append(text).Append('"').Append(Red(caption));
 			}
 			sb.Append(button.isEnabled ? "\n" : " (off)\n");
 			return;
@@ -564,10 +608,22 @@ public static class GameHost
 			return;
 		}
 		UILabel label = widget as UILabel;
-		if(label != null && visible && !used.Contains(label) && label.text.Trim().Length > 0)
+		// A label at font size 0 (a banner before it grows) draws nothing
+		if(label != null && visible && label.fontSize > 0 && !used.Contains(label) && label.text.Trim().Length > 0)
 		{
-			sb.Append(indent).Append(go.name).Append(": ").Append(Text(label.text)).Append('\n');
+			sb.Append(indent).Append(go.name).Append(": ").Append(Text(label.text)).Append(Red(label)).Append('\n');
 		}
+		// a stone's stars: one "star" sprite on, named by the count (Stars1..Stars5)
+		UISprite star = widget as UISprite;
+		if(star != null && visible && star.spriteName == "star")
+		{
+			sb.Append(indent).Append(go.name).Append('\n');
+		}
+	}
+
+	static string Red(UILabel label)
+	{
+		return label.color == Color.red ? " (red)" : "";
 	}
 
 	// The first visible label on a button or below it (not below another button)
@@ -635,13 +691,9 @@ public static class GameHost
 		}
 
 		List<string> loot = new List<string>();
-		GameObject scene = GameObject.Find("SceneController");
-		if(scene != null)
+		foreach(GameObject item in Loot())
 		{
-			foreach(ResourceObjectController item in scene.GetComponentsInChildren<ResourceObjectController>())
-			{
-				loot.Add(item.gameObject.name.Replace("(Clone)", ""));
-			}
+			loot.Add(item.name.Replace("(Clone)", ""));
 		}
 		if(loot.Count > 0)
 		{

@@ -331,8 +331,7 @@ public class InGameUIScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Shows the chest rewards and also adds them to the save, so every call grants the stone and
-    /// item rewards again.
+    /// Shows the chest rewards; the save gets them once, at victory (EndMatchPopup.ShowVictory).
     /// </summary>
     public void OpenChest()
     {
@@ -354,33 +353,25 @@ public class InGameUIScript : MonoBehaviour {
         //stone Rewards
         int [,] stoneRewards = resources.GetStoneRewards();
 
-        // Each stoneRewards row is [stone id, count]; one sprite per kind, but AddStone runs once
-        // per copy.
+        // Each stoneRewards row is [stone id, count]; one sprite per kind.
         for (int stone = 0; stone < stoneRewards.GetLength(0); stone++)
         {
             if (stoneRewards[stone, 1] > 0)
             {
                 SpawnRewardSprite(stoneRewards[stone, 0], true, stoneRewards[stone, 1], 1.0f, 160);
-                for (int count = 0; count < stoneRewards[stone, 1]; count++)
-                {
-                    Controllers.GetSaveController().AddStone(stoneRewards[stone, 0]);
-                }
             }
         }
 
         int[,] itemRewards = resources.GetItemRewards();
-        // Rows 0-2 are stored items; the sprite uses the row number as the shop id while the save
-        // uses column 0.
+        // Rows 0-2 are stored items; the sprite uses the row number as the shop id.
         for (int item = 0; item < 3; item++)
         {
             if (itemRewards[item, 1] > 0)
             {
                 SpawnRewardSprite(item, false, itemRewards[item, 1], 2.2222f, 160);
-                Controllers.GetSaveController().AddItem(itemRewards[item, 0], itemRewards[item, 1]);
             }
         }
-        // Rows 3 and 4 are only displayed here, not added to the save, and use their own aspect
-        // ratio and width.
+        // Rows 3 and 4 are rubies and energy, with their own aspect ratio and width.
         if (itemRewards[3, 1] > 0)
         {
             SpawnRewardSprite(itemRewards[3, 0], false, itemRewards[3, 1], 1.0f, 100);

@@ -143,7 +143,6 @@ public class InventoryController : MonoBehaviour {
         Deselect();
         FillStoneBag();
         Controllers.GetUIController().rewardController.AddResourceReceived(mineralEarned, true);
-        Controllers.GetSaveController().SetMineralCount(Controllers.GetSaveController().GetMineralCount() + mineralEarned);
         stoneBagGrid.GetComponent<UIGrid>().repositionNow = true;
     }
 
@@ -367,6 +366,7 @@ public class InventoryController : MonoBehaviour {
             {
                 equipGrid[i].GetComponentInChildren<UISprite>().enabled = false;
                 equipGrid[i].GetComponentInChildren<UIDragDropContainer>().enabled = true;
+                equipGrid[i].GetComponentInChildren<Collider>().enabled = true;
             }
             else
             {

@@ -564,9 +564,10 @@ public class SaveControllerScript : MonoBehaviour
 		return GetRubyCount() >= Controllers.GetDescriptions().GetItemCost(keyIndex);
 	}
 
+	// The key comes as an item reward card, whose Continue turns the shop's buttons back on.
 	public void BuyKey(int keyIndex)
 	{
-		AddItem(keyIndex, 1);
+		Controllers.GetUIController().rewardController.AddRewardReceived(keyIndex, false, false);
 	}
 
 	// Fusion materials: a tally of stones used, taken out of the bag on leaving fusion ----------

@@ -1,4 +1,4 @@
-// Stand-in for Google Play Games (PlayGamesPlatform): keeps incremental achievement steps, answers callbacks with true, and prints a board's kept score for ShowLeaderboardUI.
+// Stand-in for Google Play Games (PlayGamesPlatform): keeps incremental achievement steps, answers callbacks with true, and prints a board's kept scores for ShowLeaderboardUI.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,9 +28,9 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI(string lbId)
 		{
-			long best;
-			if (Social.scores.TryGetValue(lbId, out best))
-				Console.WriteLine("Leaderboard " + lbId + ": best score " + best);
+			List<long> kept;
+			if (Social.scores.TryGetValue(lbId, out kept))
+				Console.WriteLine("Leaderboard " + lbId + ": " + string.Join(", ", kept));
 			else
 				Console.WriteLine("Leaderboard " + lbId + ": no scores");
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Social API as Google Play Games serves it: keeps each board's best score and each achievement's progress, and answers callbacks with true.
+// Stand-in for Unity's Social API as Google Play Games serves it: keeps each board's reported scores and each achievement's progress, and answers callbacks with true.
 using System;
 using System.Collections.Generic;
 
@@ -6,8 +6,9 @@ namespace UnityEngine
 {
 	public static class Social
 	{
-		// Best score by leaderboard id, and progress in percent by achievement id.
-		public static Dictionary<string, long> scores = new Dictionary<string, long>();
+		// Scores in the order reported, by leaderboard id (the code does not say which end of a board is best),
+		// and progress in percent by achievement id.
+		public static Dictionary<string, List<long>> scores = new Dictionary<string, List<long>>();
 		public static Dictionary<string, double> progress = new Dictionary<string, double>();
 
 		static Social()
@@ -29,9 +30,9 @@ namespace UnityEngine
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
-			long best;
-			if (!scores.TryGetValue(board, out best) || score > best)
-				scores[board] = score;
+			if (!scores.ContainsKey(board))
+				scores[board] = new List<long>();
+			scores[board].Add(score);
 			callback(true);
 		}
 	}

@@ -58,18 +58,23 @@ public static class Unibiller
 		purchaseAllowed = true;
 	}
 
+	// The store answers on the next frame, as a real store answers later.
 	public static void initiatePurchase(PurchasableItem purchasable, string developerPayload = "")
 	{
-		if (!purchaseAllowed)
-		{
-			if (onPurchaseFailed != null)
-				onPurchaseFailed(purchasable);
-			return;
-		}
+		bool paid = purchaseAllowed;
 		purchaseAllowed = false;
-		CreditBalance("Ruby", purchasable.rubies);
-		if (onPurchaseCompleteEvent != null)
-			onPurchaseCompleteEvent(new PurchaseEvent(purchasable));
+		Engine.Schedule(() =>
+		{
+			if (!paid)
+			{
+				if (onPurchaseFailed != null)
+					onPurchaseFailed(purchasable);
+				return;
+			}
+			CreditBalance("Ruby", purchasable.rubies);
+			if (onPurchaseCompleteEvent != null)
+				onPurchaseCompleteEvent(new PurchaseEvent(purchasable));
+		});
 	}
 
 	static string BalanceFile(string currencyId)
