@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class GameHost
 {
-	public const string Commands = "click NAME (or a button's caption), doubleclick NAME, drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME, key KEY[+KEY], wait SECONDS, show, quit";
+	public const string Commands = "click NAME (or a button's caption), doubleclick NAME, drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME, key KEY[+KEY], wait SECONDS, pause SECONDS, show, quit";
 	const float startSeconds = 1f;	//frames run after loading, so the first screen has settled
 	const float settleSeconds = 1f;	//frames run after each command, so its result shows (a popup can wait 0.5 s for another to close, then grow in 0.5 s)
 	const float swipeSeconds = 0.2f;
@@ -57,11 +57,17 @@ public static class GameHost
 			case "swipe": return Swipe(rest);
 			case "tap": return Tap(rest);
 			case "key": return Key(rest);
+			case "pause":
 			case "wait":
 				float seconds;
 				if(!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
 				{
-					return "wait needs a number of seconds";
+					return command + " needs a number of seconds";
+				}
+				if(command == "pause")
+				{
+					Engine.Pause(seconds);
+					return Done("the app was in the background for " + seconds + " s");
 				}
 				Wait(seconds);
 				return "";
@@ -458,6 +464,7 @@ public static class GameHost
 			}
 		}
 		ShowBattle(sb);
+		ShowSounds(sb);
 		return sb.ToString().TrimEnd('\n');
 	}
 
@@ -619,6 +626,22 @@ public static class GameHost
 		{
 			sb.Append(indent).Append(go.name).Append('\n');
 		}
+		// a battle point pip: "battle point1" while the point is there, "battle point0" when spent
+		UISprite pip = widget as UISprite;
+		if(pip != null && visible && pip.spriteName.StartsWith("battle point"))
+		{
+			sb.Append(indent).Append(go.name).Append(": ").Append(pip.spriteName).Append('\n');
+		}
+		// a reward icon (chest, victory): its sprite names what was won, its label below the count
+		if(go.GetComponent<RewardSpriteData>() != null && visible)
+		{
+			sb.Append(indent).Append("RewardIcon: ").Append(((UISprite)widget).spriteName).Append('\n');
+		}
+		// a stage card's icons: energy, key or lock, and the enemies
+		if(widget is UISprite && visible && ((UISprite)widget).spriteName.Length > 0 && NGUITools.FindInParents<BattleMenuButton>(go) != null)
+		{
+			sb.Append(indent).Append(go.name).Append(": ").Append(((UISprite)widget).spriteName).Append('\n');
+		}
 	}
 
 	static string Red(UILabel label)
@@ -732,6 +755,26 @@ public static class GameHost
 				sb.Append("  <- to play");
 			}
 			sb.Append('\n');
+		}
+	}
+
+	// What can be heard now: the music and the sounds still playing
+	static void ShowSounds(StringBuilder sb)
+	{
+		List<string> sounds = new List<string>();
+		foreach(GameObject go in Engine.SceneObjects())
+		{
+			foreach(AudioSource source in go.GetComponents<AudioSource>())
+			{
+				if(source.isPlaying)
+				{
+					sounds.Add(source.clip.name);
+				}
+			}
+		}
+		if(sounds.Count > 0)
+		{
+			sb.Append("sounds: ").Append(string.Join(", ", sounds)).Append('\n');
 		}
 	}
 

@@ -8,18 +8,22 @@ public static class Program
 	{
 		string saveDir = Path.Combine(Directory.GetCurrentDirectory(), "save");
 		int seed = 0;
+		// --debug ticks the GameController's DebugMode in the scene (debug keys, free Pandaro pulls)
+		bool debug = Array.IndexOf(args, "--debug") >= 0;
+		args = Array.FindAll(args, a => a != "--debug");
 		for(int i = 0; i < args.Length; i += 2)
 		{
 			if(i + 1 < args.Length && args[i] == "--save") saveDir = Path.GetFullPath(args[i + 1]);
 			else if(i + 1 < args.Length && args[i] == "--seed" && int.TryParse(args[i + 1], out seed)) continue;
 			else
 			{
-				Console.Error.WriteLine("usage: Host [--save DIR] [--seed N] < commands");
+				Console.Error.WriteLine("usage: Host [--save DIR] [--seed N] [--debug] < commands");
 				return 2;
 			}
 		}
 
 		GameHost.Start(saveDir, seed);
+		Controllers.GetGameController().DebugMode = debug;
 		Console.WriteLine("Ready. Commands: " + GameHost.Commands);
 		bool echo = Console.IsInputRedirected;
 		string line;

@@ -63,6 +63,7 @@ public class SaveControllerScript : MonoBehaviour
 	private DateTime startDate;
 	private DateTime energyStamp;
 	private DateTime battlePointStamp;
+	private DateTime clockStart;
 	private List<RockData> equiped = new List<RockData>();
 	private List<RockData> stonesInBag = new List<RockData>();
 	private List<int> itemsInBag = new List<int>();
@@ -70,6 +71,7 @@ public class SaveControllerScript : MonoBehaviour
 
 	void Awake()
 	{
+		clockStart = PolledTime().AddSeconds(-Time.realtimeSinceStartup);
 		if (File.Exists(SavePath()))
 			LoadFromFile();
 		else
@@ -138,6 +140,8 @@ public class SaveControllerScript : MonoBehaviour
 		// stays only equipped, so no stone is saved twice.
 		DeleteMaterialsUsed();
 		stonesInBag.RemoveAll(equiped.Contains);
+		// The file keeps the stamps on the polled clock, so the time away is measured from them.
+		TimeSpan ahead = Now() - PolledTime();
 		List<string> lines = new List<string>();
 		lines.Add("name=" + playerName);
 		lines.Add("exp=" + playerExp);
@@ -150,9 +154,9 @@ public class SaveControllerScript : MonoBehaviour
 		lines.Add("battlePoints=" + battlePoints);
 		lines.Add("inventorySpace=" + inventorySpace);
 		lines.Add("allRandomWins=" + allRandomWins);
-		lines.Add("startDate=" + startDate.ToString("o", CultureInfo.InvariantCulture));
-		lines.Add("energyStamp=" + energyStamp.ToString("o", CultureInfo.InvariantCulture));
-		lines.Add("battlePointStamp=" + battlePointStamp.ToString("o", CultureInfo.InvariantCulture));
+		lines.Add("startDate=" + (startDate - ahead).ToString("o", CultureInfo.InvariantCulture));
+		lines.Add("energyStamp=" + (energyStamp - ahead).ToString("o", CultureInfo.InvariantCulture));
+		lines.Add("battlePointStamp=" + (battlePointStamp - ahead).ToString("o", CultureInfo.InvariantCulture));
 		lines.Add("equiped=" + StonesText(GetEquiped()));
 		lines.Add("bag=" + StonesText(stonesInBag));
 		lines.Add("items=" + string.Join(",", itemsInBag));
@@ -377,26 +381,43 @@ public class SaveControllerScript : MonoBehaviour
 
 	/// <summary>
 	/// Gives one energy per ENERGY_MINUTES and one battle point per BATTLE_POINT_MINUTES since the
-	/// stamps, up to the maxima, and moves each stamp on keeping the minutes toward the next one.
+	/// stamps, up to the maxima, and moves each stamp on by the intervals given.
 	/// </summary>
 	public void UpdateTimedRewards()
 	{
-		BattlestonesTime time = Controllers.GetTimeController();
-		time.PollForOnlineTime();
-		int minutes = Math.Max(0, time.GetTimeDifference(energyStamp));
-		AddEnergy(minutes / ENERGY_MINUTES, false);
-		energyStamp = time.GetTimeStamp(minutes % ENERGY_MINUTES);
-		timeToNextEnergy = ENERGY_MINUTES - minutes % ENERGY_MINUTES;
+		DateTime now = Now();
+		AddEnergy(Intervals(ref energyStamp, now, ENERGY_MINUTES), false);
+		timeToNextEnergy = ENERGY_MINUTES - (float)(now - energyStamp).TotalMinutes;
+		int points = Intervals(ref battlePointStamp, now, BATTLE_POINT_MINUTES);
+		battlePoints = Math.Max(battlePoints, Math.Min(battlePoints + points, MAX_BATTLE_POINTS));
+	}
 
-		minutes = Math.Max(0, time.GetTimeDifference(battlePointStamp));
-		battlePoints = Math.Max(battlePoints, Math.Min(battlePoints + minutes / BATTLE_POINT_MINUTES, MAX_BATTLE_POINTS));
-		battlePointStamp = time.GetTimeStamp(minutes % BATTLE_POINT_MINUTES);
+	/// <summary>
+	/// Whole intervals from the stamp to now, counted by the TimeController on its clock moved on to the
+	/// game's; the stamp moves on by them. A stamp ahead of now (the clock went back) starts again.
+	/// </summary>
+	int Intervals(ref DateTime stamp, DateTime now, int minutes)
+	{
+		if (stamp > now)
+			stamp = now;
+		int intervals = Controllers.GetTimeController().GetTimeDifference(stamp - (now - PolledTime())) / minutes;
+		stamp = stamp.AddMinutes(intervals * minutes);
+		return intervals;
+	}
+
+	/// <summary>
+	/// The game's clock: the time polled at load, moved on by Time.realtimeSinceStartup, which counts
+	/// app pauses too; so a host that runs frames faster than real time moves it as fast.
+	/// </summary>
+	DateTime Now()
+	{
+		return clockStart.AddSeconds(Time.realtimeSinceStartup);
 	}
 
 	/// <summary>
 	/// The online time when it can be had, else this machine's clock (BattlestonesTime decides).
 	/// </summary>
-	DateTime Now()
+	DateTime PolledTime()
 	{
 		Controllers.GetTimeController().PollForOnlineTime();
 		return Controllers.GetTimeController().GetTimeStamp();

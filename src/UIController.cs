@@ -198,7 +198,7 @@ public class UIController : MonoBehaviour
 			timer = 0;
 			expToUpdate = Controllers.GetSaveController().GetQueuedPlayerExp();
 			lvlUp = false;
-            if (expToUpdate + Controllers.GetSaveController().GetPlayerExp() > Controllers.GetSaveController().GetLevelExp(Controllers.GetSaveController().GetPlayerLevel() + 1))
+            if (expToUpdate + Controllers.GetSaveController().GetPlayerExp() >= Controllers.GetSaveController().GetLevelExp(Controllers.GetSaveController().GetPlayerLevel() + 1))
 			{
 				expToUpdate = Controllers.GetSaveController().GetLevelExp(Controllers.GetSaveController().GetPlayerLevel() + 1) - Controllers.GetSaveController().GetPlayerExp();
 				lvlUp = true;

@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static string PersistentDataPath { get; set; }
 
 		internal static int frames;
+		internal static float pausedSeconds;
 		internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		internal static List<GameObject> scene = new List<GameObject>();
 		static List<GameObject> templates = new List<GameObject>();
@@ -37,6 +38,7 @@ namespace UnityEngine
 			Input.Clear();
 			Input.mousePosition = new Vector3(0, 0, 0);
 			frames = 0;
+			pausedSeconds = 0;
 			loading = false;
 			if (Resetting != null)
 				Resetting();
@@ -144,6 +146,15 @@ namespace UnityEngine
 			scene.RemoveAll(go => go.destroyed);
 			frames++;
 			Input.Clear();
+		}
+
+		// The app goes to the background for seconds: OnApplicationPause(true), real time goes on
+		// with no frame run (game time stands), then OnApplicationPause(false).
+		public static void Pause(float seconds)
+		{
+			SendToAll("OnApplicationPause", true);
+			pausedSeconds += seconds;
+			SendToAll("OnApplicationPause", false);
 		}
 
 		public static void Schedule(Action a)

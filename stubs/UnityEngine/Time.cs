@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): game time, advancing by Engine.FrameTime each frame.
+// Stand-in for the Unity engine (UnityEngine): game time, advancing by Engine.FrameTime each frame; real time also counts app pauses.
 namespace UnityEngine
 {
 	public static class Time
@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public static float realtimeSinceStartup
 		{
-			get { return time; }
+			get { return time + Engine.pausedSeconds; }
 		}
 	}
 }
