@@ -1,44 +1,8 @@
-// Stand-in for the NGUI UI toolkit: stacks its active children in one column by their widget height.
-using UnityEngine;
-
-public class UITable : MonoBehaviour
+// Stand-in for the NGUI UI toolkit: a table lays its children out in one column, as a grid of one cell a line.
+public class UITable : UIGrid
 {
-	protected bool mReposition;
-
-	public bool repositionNow
+	public UITable()
 	{
-		set
-		{
-			if (value)
-			{
-				mReposition = true;
-				enabled = true;
-			}
-		}
-	}
-
-	void Start()
-	{
-		Reposition();
-		enabled = false;
-	}
-
-	void Update()
-	{
-		if (mReposition) Reposition();
-		enabled = false;
-	}
-
-	public void Reposition()
-	{
-		mReposition = false;
-		float y = 0f;
-		foreach (Transform t in transform)
-		{
-			if (!t.gameObject.activeSelf) continue;
-			t.localPosition = new Vector3(0f, y, t.localPosition.z);
-			UIWidget w = t.GetComponent<UIWidget>();
-			if (w != null) y -= w.height;
-		}
+		maxPerLine = 1;
 	}
 }
