@@ -60,7 +60,7 @@ public static class GameHost
 			case "pause":
 			case "wait":
 				float seconds;
-				if(!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
+				if(!Number(rest, out seconds) || seconds < 0f)
 				{
 					return command + " needs a number of seconds";
 				}
@@ -621,26 +621,25 @@ public static class GameHost
 			sb.Append(indent).Append(go.name).Append(": ").Append(Text(label.text)).Append(Red(label)).Append('\n');
 		}
 		// a stone's stars: one "star" sprite on, named by the count (Stars1..Stars5)
-		UISprite star = widget as UISprite;
-		if(star != null && visible && star.spriteName == "star")
+		UISprite icon = widget as UISprite;
+		if(icon != null && visible && icon.spriteName == "star")
 		{
 			sb.Append(indent).Append(go.name).Append('\n');
 		}
 		// a battle point pip: "battle point1" while the point is there, "battle point0" when spent
-		UISprite pip = widget as UISprite;
-		if(pip != null && visible && pip.spriteName.StartsWith("battle point"))
+		if(icon != null && visible && icon.spriteName.StartsWith("battle point"))
 		{
-			sb.Append(indent).Append(go.name).Append(": ").Append(pip.spriteName).Append('\n');
+			sb.Append(indent).Append(go.name).Append(": ").Append(icon.spriteName).Append('\n');
 		}
 		// a reward icon (chest, victory): its sprite names what was won, its label below the count
 		if(go.GetComponent<RewardSpriteData>() != null && visible)
 		{
-			sb.Append(indent).Append("RewardIcon: ").Append(((UISprite)widget).spriteName).Append('\n');
+			sb.Append(indent).Append("RewardIcon: ").Append(icon.spriteName).Append('\n');
 		}
 		// a stage card's icons: energy, key or lock, and the enemies
-		if(widget is UISprite && visible && ((UISprite)widget).spriteName.Length > 0 && NGUITools.FindInParents<BattleMenuButton>(go) != null)
+		if(icon != null && visible && icon.spriteName.Length > 0 && NGUITools.FindInParents<BattleMenuButton>(go) != null)
 		{
-			sb.Append(indent).Append(go.name).Append(": ").Append(((UISprite)widget).spriteName).Append('\n');
+			sb.Append(indent).Append(go.name).Append(": ").Append(icon.spriteName).Append('\n');
 		}
 	}
 

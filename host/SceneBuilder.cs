@@ -580,7 +580,7 @@ public static class SceneBuilder
 		tutorial.tutorialExtraCollider.SetActive(false);
 	}
 
-	// ------------------------------------------------------------ Builders (UiPrefabs uses Label, Sprite, Button)
+	// ------------------------------------------------------------ Builders (UiPrefabs uses Label, Sprite, Button; WorldPrefabs uses Set)
 
 	static GameObject Make(string name, GameObject parent)
 	{
@@ -648,8 +648,8 @@ public static class SceneBuilder
 		button.onClick.Add(new EventDelegate(target, method));
 	}
 
-	// For the inspector fields a script keeps private ([SerializeField]).
-	static void Set(object obj, string field, object value)
+	// For the inspector fields a script keeps private ([SerializeField]); WorldPrefabs uses it too.
+	public static void Set(object obj, string field, object value)
 	{
 		obj.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(obj, value);
 	}

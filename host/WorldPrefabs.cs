@@ -2,7 +2,6 @@
 // the tracer and the Pandaro box meshes. Art and sound are blank placeholders; the numbers a prefab
 // would hold are kept as named values at the top.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 public static class WorldPrefabs
@@ -161,7 +160,7 @@ public static class WorldPrefabs
 		{
 			ResourceAbility resource = go.AddComponent<ResourceAbility>();
 			resource.numOfSpawns = id >= 33 && id < 36 ? mineralSpawns : resourceSpawns;
-			Set(resource, "resourcePrefab", ResourceLoot(id));
+			SceneBuilder.Set(resource, "resourcePrefab", ResourceLoot(id));
 			return resource;
 		}
 		if(id >= 30)
@@ -283,11 +282,5 @@ public static class WorldPrefabs
 		child.transform.parent = parent.transform;
 		child.transform.localPosition = localPosition;
 		return child;
-	}
-
-	//An inspector field the script keeps private ([SerializeField])
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

@@ -34,21 +34,6 @@ public class UIDragDropItem : MonoBehaviour
 		mDragScrollView = GetComponent<UIDragScrollView>();
 	}
 
-	protected void OnPress(bool isPressed)
-	{
-		if (isPressed)
-		{
-			mTouch = UICamera.currentTouch;
-			mDragStartTime = RealTime.time + pressAndHoldDelay;
-			mPressed = true;
-		}
-		else
-		{
-			mPressed = false;
-			mTouch = null;
-		}
-	}
-
 	// Press and hold: the drag starts once the press has lasted pressAndHoldDelay.
 	protected virtual void Update()
 	{

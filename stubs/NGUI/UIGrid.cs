@@ -1,17 +1,12 @@
 // Stand-in for the NGUI UI toolkit: lays its children out in cells, maxPerLine to a row.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Sorting { None, Alphabetic }
-
-	public Sorting sorting = Sorting.None;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool hideInactive = false;
 
 	protected bool mReposition;
 
@@ -44,16 +39,9 @@ public class UIGrid : MonoBehaviour
 	public void Reposition()
 	{
 		mReposition = false;
-		List<Transform> list = new List<Transform>();
-		foreach (Transform t in transform)
-		{
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		}
-		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
 		int x = 0;
 		int y = 0;
-		foreach (Transform t in list)
+		foreach (Transform t in transform)
 		{
 			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z);
 			if (++x >= maxPerLine && maxPerLine > 0)

@@ -3,14 +3,8 @@ using UnityEngine;
 
 public class UISprite : UIWidget
 {
-	[SerializeField] UIAtlas mAtlas;
+	public UIAtlas atlas;
 	[SerializeField] string mSpriteName = "";
-
-	public UIAtlas atlas
-	{
-		get { return mAtlas; }
-		set { mAtlas = value; }
-	}
 
 	public string spriteName
 	{

@@ -3,13 +3,12 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	// NGUI's BasedOnWidth rule: while above 0, setting width also sets height = width / aspectRatio.
+	// Set by the scripts; nothing is drawn, so nothing reads them.
 	public float aspectRatio = 0f;
+	public int width = 100;
+	public int depth = 0;
 
 	[SerializeField] protected Color mColor = Color.white;
-	[SerializeField] protected int mWidth = 100;
-	[SerializeField] protected int mHeight = 100;
-	[SerializeField] protected int mDepth = 0;
 
 	public Color color
 	{
@@ -21,28 +20,6 @@ public class UIWidget : MonoBehaviour
 	{
 		get { return mColor.a; }
 		set { mColor.a = value; }
-	}
-
-	public int width
-	{
-		get { return mWidth; }
-		set
-		{
-			mWidth = value;
-			if (aspectRatio > 0f) mHeight = Mathf.RoundToInt(value / aspectRatio);
-		}
-	}
-
-	public int height
-	{
-		get { return mHeight; }
-		set { mHeight = value; }
-	}
-
-	public int depth
-	{
-		get { return mDepth; }
-		set { mDepth = value; }
 	}
 
 	// What NGUI draws: an enabled widget on an active object whose alpha, times that of the widgets

@@ -17,8 +17,6 @@ public static class PhotonNetwork
 		Engine.Resetting += () =>
 		{
 			playerName = null;
-			automaticallySyncScene = false;
-			logLevel = PhotonLogLevel.ErrorsOnly;
 			state = PeerState.PeerCreated;
 			currentRoom = null;
 			session++;

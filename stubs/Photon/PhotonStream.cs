@@ -7,11 +7,6 @@ public class PhotonStream
 	public bool isWriting;
 	Queue<object> data = new Queue<object>();
 
-	public PhotonStream(bool write)
-	{
-		isWriting = write;
-	}
-
 	public void Serialize(ref Vector3 obj)
 	{
 		if (isWriting)

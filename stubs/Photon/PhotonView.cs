@@ -12,7 +12,7 @@ public class PhotonView : MonoBehaviour
 	{
 		if (target == PhotonTargets.Others)
 			return;
-		foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
+		foreach (MonoBehaviour behaviour in gameObject.GetComponents<MonoBehaviour>())
 		{
 			for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
 			{

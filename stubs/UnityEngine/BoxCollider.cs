@@ -8,7 +8,7 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal override Vector3 Center { get { return World(center); } }
+		internal override Vector3 Center { get { return transform.TransformPoint(center); } }
 
 		internal override Vector3 Extents
 		{

@@ -18,10 +18,5 @@ namespace UnityEngine
 
 		// The world radius for a sphere; below 0 for a box.
 		internal virtual float Radius { get { return -1f; } }
-
-		internal Vector3 World(Vector3 local)
-		{
-			return transform.position + transform.rotation * Vector3.Scale(local, transform.lossyScale);
-		}
 	}
 }

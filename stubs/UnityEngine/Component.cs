@@ -29,11 +29,6 @@ namespace UnityEngine
 			return go.GetComponent<T>();
 		}
 
-		public T[] GetComponents<T>()
-		{
-			return go.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return go.GetComponentInChildren<T>();
@@ -57,11 +52,6 @@ namespace UnityEngine
 		public Renderer renderer
 		{
 			get { return go.renderer; }
-		}
-
-		public Animation animation
-		{
-			get { return go.animation; }
 		}
 	}
 }

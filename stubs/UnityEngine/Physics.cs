@@ -232,7 +232,7 @@ namespace UnityEngine
 			{
 				float t = Cast(c, origin, dir);
 				if (t >= 0 && t <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, point = origin + dir * t, distance = t });
+					hits.Add(new RaycastHit { collider = c, distance = t });
 			}
 			hits.Sort((p, q) => p.distance.CompareTo(q.distance));
 			return hits.ToArray();

@@ -53,11 +53,6 @@ namespace UnityEngine
 			return qy * qx * qz;
 		}
 
-		public static Quaternion Euler(Vector3 e)
-		{
-			return Euler(e.x, e.y, e.z);
-		}
-
 		public Vector3 eulerAngles
 		{
 			get
@@ -68,7 +63,6 @@ namespace UnityEngine
 				double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
 				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg(double r)

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 
 		// The rigidbody's transform when the collider belongs to one, else the collider's own.

@@ -13,13 +13,10 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool useGravity = true;
 
+		// An impulse, the only mode the scripts use.
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
-				force = force * Engine.FrameTime;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-				force = force / mass;
-			velocity = velocity + force;
+			velocity = velocity + force / mass;
 		}
 
 		// No spin is simulated, so the point of application does not matter.

@@ -5,10 +5,8 @@ namespace UnityEngine
 {
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
-		internal override Vector3 Center { get { return World(center); } }
 		internal override Vector3 Extents { get { return Vector3.one * Radius; } }
 
 		internal override float Radius

@@ -34,7 +34,7 @@ namespace UnityEngine
 		public Vector3 localEulerAngles
 		{
 			get { return rot.eulerAngles; }
-			set { rot = Quaternion.Euler(value); }
+			set { rot = Quaternion.Euler(value.x, value.y, value.z); }
 		}
 
 		internal Vector3 lossyScale
@@ -42,14 +42,15 @@ namespace UnityEngine
 			get { return parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale); }
 		}
 
+		// A point given in this transform's space, in world space.
+		internal Vector3 TransformPoint(Vector3 local)
+		{
+			return position + rotation * Vector3.Scale(local, lossyScale);
+		}
+
 		public Vector3 position
 		{
-			get
-			{
-				if (parentT == null)
-					return pos;
-				return parentT.position + parentT.rotation * Vector3.Scale(parentT.lossyScale, pos);
-			}
+			get { return parentT == null ? pos : parentT.TransformPoint(pos); }
 			set
 			{
 				if (parentT == null)
