@@ -356,11 +356,17 @@ public static class GameHost
 	public static GameObject Find(string path)
 	{
 		string[] parts = path.Trim().Split('/');
+		// A part above the last may also be the caption of a button on that object: "Puzzle Mode/LeaderboardButton"
+		GameObject[] captioned = new GameObject[parts.Length];
+		for(int i = 0; i < parts.Length - 1; i++)
+		{
+			captioned[i] = Captioned(parts[i]);
+		}
 		GameObject best = null;
 		int bestRank = -1;
 		foreach(GameObject go in Engine.SceneObjects())
 		{
-			if(!Named(go, parts[parts.Length - 1]) || !Above(go.transform.parent, parts, parts.Length - 2))
+			if(!Named(go, parts[parts.Length - 1]) || !Above(go.transform.parent, parts, captioned, parts.Length - 2))
 			{
 				continue;
 			}
@@ -391,7 +397,7 @@ public static class GameHost
 		return null;
 	}
 
-	static bool Above(Transform t, string[] parts, int index)
+	static bool Above(Transform t, string[] parts, GameObject[] captioned, int index)
 	{
 		for(; index >= 0; t = t.parent)
 		{
@@ -399,9 +405,7 @@ public static class GameHost
 			{
 				return false;
 			}
-			// A part may also be the caption of a button on that object: "Puzzle Mode/LeaderboardButton"
-			GameObject captioned = Captioned(parts[index]);
-			if(Named(t.gameObject, parts[index]) || captioned != null && captioned.transform.parent == t)
+			if(Named(t.gameObject, parts[index]) || captioned[index] != null && captioned[index].transform.parent == t)
 			{
 				index--;
 			}

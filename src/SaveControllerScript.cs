@@ -386,9 +386,11 @@ public class SaveControllerScript : MonoBehaviour
 	public void UpdateTimedRewards()
 	{
 		DateTime now = Now();
-		AddEnergy(Intervals(ref energyStamp, now, ENERGY_MINUTES), false);
+		// How far the game's clock runs ahead of the TimeController's, polled once for both stamps.
+		TimeSpan ahead = now - PolledTime();
+		AddEnergy(Intervals(ref energyStamp, now, ahead, ENERGY_MINUTES), false);
 		timeToNextEnergy = ENERGY_MINUTES - (float)(now - energyStamp).TotalMinutes;
-		int points = Intervals(ref battlePointStamp, now, BATTLE_POINT_MINUTES);
+		int points = Intervals(ref battlePointStamp, now, ahead, BATTLE_POINT_MINUTES);
 		battlePoints = Math.Max(battlePoints, Math.Min(battlePoints + points, MAX_BATTLE_POINTS));
 	}
 
@@ -396,11 +398,11 @@ public class SaveControllerScript : MonoBehaviour
 	/// Whole intervals from the stamp to now, counted by the TimeController on its clock moved on to the
 	/// game's; the stamp moves on by them. A stamp ahead of now (the clock went back) starts again.
 	/// </summary>
-	int Intervals(ref DateTime stamp, DateTime now, int minutes)
+	int Intervals(ref DateTime stamp, DateTime now, TimeSpan ahead, int minutes)
 	{
 		if (stamp > now)
 			stamp = now;
-		int intervals = Controllers.GetTimeController().GetTimeDifference(stamp - (now - PolledTime())) / minutes;
+		int intervals = Controllers.GetTimeController().GetTimeDifference(stamp - ahead) / minutes;
 		stamp = stamp.AddMinutes(intervals * minutes);
 		return intervals;
 	}

@@ -95,10 +95,9 @@ public static class Unibiller
 
 	public static bool DebitBalance(string currencyId, decimal amount)
 	{
-		decimal balance = GetCurrencyBalance(currencyId);
-		if (balance < amount)
+		if (GetCurrencyBalance(currencyId) < amount)
 			return false;
-		File.WriteAllText(BalanceFile(currencyId), (balance - amount).ToString(CultureInfo.InvariantCulture));
+		CreditBalance(currencyId, -amount);
 		return true;
 	}
 }

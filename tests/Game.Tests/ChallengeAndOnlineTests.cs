@@ -268,8 +268,7 @@ public class ChallengeAndOnlineTests : GameTest
 	{
 		Player(72, 10, 3, 28);
 		// Every stone weighs 1 in the game's data, so one is made heavier than the level-10 limit of 6.
-		int[] weights = (int[])typeof(DescriptionScript).GetField("stoneWeight", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Controllers.GetDescriptions());
-		weights[28] = 7;
+		SetStoneWeight(28, 7);
 		Assert.Contains("Your team weight is over the allowed limit!", Run("click OnlineButton", "show"));
 		Assert.Equal(3, Save.GetBattlePoints());
 	}

@@ -33,6 +33,13 @@ public abstract class GameTest : IDisposable
 		get { return Controllers.GetSaveController(); }
 	}
 
+	// Every stone weighs 1 in DescriptionScript, so a test raises one stone's weight to go over a team cost limit.
+	protected static void SetStoneWeight(int stone, int weight)
+	{
+		int[] weights = (int[])typeof(DescriptionScript).GetField("stoneWeight", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Controllers.GetDescriptions());
+		weights[stone] = weight;
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
 
 // Issue 10: the inventory (J14), equipping (J15), selling (J16), overflow (J17) and fusion (J18).
@@ -176,8 +175,7 @@ public class InventoryAndFusionTests : GameTest
 		// Every stone weighs 1 in the game's table, so no team of unlocked slots goes over the
 		// limit in play; a heavier Cowstone shows the label's other branch.
 		Player(5, 0, new int[] { 0 }, 6);
-		int[] weights = (int[])typeof(DescriptionScript).GetField("stoneWeight", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Controllers.GetDescriptions());
-		weights[6] = 3;
+		SetStoneWeight(6, 3);
 
 		Assert.Contains("TeamCost: team cost 1/3\n", Run("click InventoryButton", "show"));
 		Assert.Contains("TeamCost: team cost 4/3 (red)", Run("drag 06_1 EquipSlot2", "show"));

@@ -265,12 +265,11 @@ public class TutorialAndStoryTests : GameTest
 
 		// every stone weighs 1 and the slots follow the limit, so only a heavier stone goes over it
 		Save.NewEquipedList(team);
-		int[] weights = (int[])typeof(DescriptionScript).GetField("stoneWeight", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Controllers.GetDescriptions());
-		weights[12] = 6;
+		SetStoneWeight(12, 6);
 		Run("click BackButton", "click PlayButton", "click Penguin Training Grounds");
 		Until("Your team cost is over the allowed limit!");
 		Assert.Contains("== Inventory ==", Run("click OkButton", "show"));
-		weights[12] = 1;
+		SetStoneWeight(12, 1);
 
 		Save.AddEnergy(5 - Save.GetEnergy(), false);
 		Run("click BackButton", "click PlayButton", "click Penguin Training Grounds");
