@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class GameHost
 {
-	public const string Commands = "click NAME (or a button's caption), doubleclick NAME, drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME, key KEY[+KEY], wait SECONDS, pause SECONDS, show, quit";
+	public const string Commands = "click NAME (or a button's caption), doubleclick NAME, drag NAME ONTO, pick POPUP ITEM, type INPUT TEXT, swipe DX DY [SECONDS], tap X Y, tap NAME [NAME ...], key KEY[+KEY], wait SECONDS, pause SECONDS, show, quit";
 	const float startSeconds = 1f;	//frames run after loading, so the first screen has settled
 	const float settleSeconds = 1f;	//frames run after each command, so its result shows (a popup can wait 0.5 s for another to close, then grow in 0.5 s)
 	const float swipeSeconds = 0.2f;
@@ -227,30 +227,37 @@ public static class GameHost
 		return Done("swiped " + dx + "," + dy + " in " + seconds + " s from " + from);
 	}
 
+	// tap X Y, or tap NAME; several names tap one after another, a frame apart, as fast as a finger
 	static string Tap(string rest)
 	{
 		string[] words = rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		float x, y;
-		Vector2 point;
-		string what;
 		if(words.Length == 2 && Number(words[0], out x) && Number(words[1], out y))
 		{
-			point = new Vector2(x, y);
-			what = x + "," + y;
+			TapAt(new Vector2(x, y));
+			return Done("tapped " + x + "," + y);
 		}
-		else
+		string[] names = WorldObject(rest) != null || words.Length == 0 ? new string[] { rest } : words;
+		List<string> tapped = new List<string>();
+		foreach(string name in names)
 		{
-			Transform target = WorldObject(rest);
-			if(target == null)
+			Transform target = WorldObject(name);
+			if(target == null || target.GetComponent<ResourceObjectController>() != null && !Loot().Contains(target.gameObject))
 			{
-				return rest.Length == 0 ? "tap needs a screen point or a name: tap X Y | tap NAME" : NotFound(rest);
+				string missing = rest.Length == 0 ? "tap needs a screen point or a name: tap X Y | tap NAME [NAME ...]" : target != null ? "no other " + name + " to tap" : NotFound(name);
+				return tapped.Count == 0 ? missing : Done("tapped " + string.Join(", ", tapped) + "; " + missing);
 			}
-			point = ScreenPoint(target.position);
-			what = rest + " at " + Mathf.RoundToInt(point.x) + "," + Mathf.RoundToInt(point.y);
+			Vector2 point = ScreenPoint(target.position);
+			TapAt(point);
+			tapped.Add(name + " at " + Mathf.RoundToInt(point.x) + "," + Mathf.RoundToInt(point.y));
 		}
+		return Done("tapped " + string.Join(", ", tapped));
+	}
+
+	static void TapAt(Vector2 point)
+	{
 		Touch(TouchPhase.Began, point);
 		Touch(TouchPhase.Ended, point);
-		return Done("tapped " + what);
 	}
 
 	static string Key(string rest)

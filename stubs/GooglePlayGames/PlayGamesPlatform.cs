@@ -1,4 +1,4 @@
-// Stand-in for Google Play Games (PlayGamesPlatform): keeps incremental achievement steps, answers callbacks with true, and prints a board's kept scores for ShowLeaderboardUI.
+// Stand-in for Google Play Games (PlayGamesPlatform): keeps incremental achievement steps and prints each report, answers callbacks with true, and prints a board's kept scores for ShowLeaderboardUI.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,6 +23,7 @@ namespace GooglePlayGames
 			int kept;
 			this.steps.TryGetValue(achievementID, out kept);
 			this.steps[achievementID] = kept + steps;
+			Console.WriteLine("Achievement " + achievementID + ": +" + steps + " step(s), " + this.steps[achievementID] + " in all");
 			callback(true);
 		}
 

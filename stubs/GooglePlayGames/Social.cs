@@ -1,4 +1,4 @@
-// Stand-in for Unity's Social API as Google Play Games serves it: keeps each board's reported scores and each achievement's progress, and answers callbacks with true.
+// Stand-in for Unity's Social API as Google Play Games serves it: keeps each board's reported scores and each achievement's progress, prints each achievement report, and answers callbacks with true.
 using System;
 using System.Collections.Generic;
 
@@ -25,6 +25,7 @@ namespace UnityEngine
 			double kept;
 			progress.TryGetValue(achievementID, out kept);
 			progress[achievementID] = Math.Max(kept, percent);
+			Console.WriteLine("Achievement " + achievementID + ": " + percent + "%");
 			callback(true);
 		}
 

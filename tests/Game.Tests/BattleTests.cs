@@ -188,19 +188,27 @@ public class BattleTests : BattleTest
 
 		string turn = WaitForTurn();
 		Assert.Contains("red3 Bronze Mineralstone lv 30  HP 108/108", turn);
-		Swipe("red1");
-		// Its drop of 100 minerals and its ability's three mineral balls
-		Assert.Contains("loot (tap NAME): Mineral, Mineral, Mineral, Mineral", Run("wait 0.5", "show"));
-		Assert.Contains("+100 Minerals!", Run("tap Mineral", "show"));
-
-		WaitForTurn();
-		Swipe("red2");
-		WaitForTurn();
-		Swipe("red3");
-		int loot = Controllers.GetRewardController().GetMineralRewards();
+		// Each kill throws its drop and its ability's mineral balls; every piece of each burst is tapped at once.
+		int burst = 0;
+		for(int i = 1; i <= 3; i++)
+		{
+			if(i > 1)
+			{
+				WaitForTurn();
+			}
+			Swipe("red" + i);
+			string loot = Regex.Match(Run("wait 0.5", "show"), "loot \\(tap NAME\\): (.*)").Groups[1].Value;
+			Assert.StartsWith("Mineral, Mineral, Mineral", loot);
+			foreach(GameObject go in Engine.SceneObjects())
+			{
+				ResourceObjectController piece = go.GetComponent<ResourceObjectController>();
+				burst += piece != null && piece.collider.enabled ? piece.value : 0;
+			}
+			Assert.DoesNotContain("loot (tap NAME)", Run("tap " + loot.Replace(",", ""), "show"));
+		}
 		string victory = Run("wait 5", "show");
 		Assert.Contains("VictoryText: Victory!", victory);
-		Assert.Contains("MineralReward: " + (loot + 10), victory);
+		Assert.Contains("MineralReward: " + (burst + 10), victory);
 		Assert.Contains("ExpReward: 0", victory);
 	}
 
