@@ -536,6 +536,6 @@ public class InventoryController : MonoBehaviour {
 
     void OnDisable()
     {
-
+        RemoveDuplicates();
     }
 }

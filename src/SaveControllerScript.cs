@@ -136,10 +136,8 @@ public class SaveControllerScript : MonoBehaviour
 
 	public void SaveDataToFile()
 	{
-		// Materials spent in fusion leave the bag now, and a stone dragged from the bag to a slot
-		// stays only equipped, so no stone is saved twice.
+		// Materials spent in fusion leave the bag now.
 		DeleteMaterialsUsed();
-		stonesInBag.RemoveAll(equiped.Contains);
 		// The file keeps the stamps on the polled clock, so the time away is measured from them.
 		TimeSpan ahead = Now() - PolledTime();
 		List<string> lines = new List<string>();
@@ -210,6 +208,7 @@ public class SaveControllerScript : MonoBehaviour
 	public void SetPlayerName(string name)
 	{
 		playerName = name;
+		SaveDataToFile();
 	}
 
 	public int GetPlayerLevel()

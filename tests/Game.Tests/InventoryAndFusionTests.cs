@@ -126,6 +126,16 @@ public class InventoryAndFusionTests : GameTest
 	}
 
 	[Fact]
+	public void AStoneDraggedToASlotAndBackIsSavedOnce()
+	{
+		Player(5, 0, new int[] { 0, 3 }, 6);
+
+		Run("click InventoryButton", "drag 06_1 EquipSlot3", "drag 06_1 StoneBag", "click BackButton");
+		Restart();
+		Assert.Equal(1, Count(Run("click InventoryButton", "show"), "<06_1>"));
+	}
+
+	[Fact]
 	public void MaterialStonesAreRefusedOnEmptyAndTakenSlots()
 	{
 		Player(5, 0, new int[] { 0 }, 30);

@@ -206,7 +206,6 @@ public class ProgressAndSettingsTests : GameTest
 		Assert.Contains("NameInput input: \"Player\"", Show("click NameButton"));
 		Run("type NameInput Ada Lovelace");
 		Assert.Contains("PlayerName: Ada Lovelace", Show("click YesButton"));
-		Run("click InventoryButton", "click BackButton");
 		Restart();
 		Assert.Equal("Ada Lovelace", Save.GetPlayerName());
 	}
