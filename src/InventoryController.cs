@@ -116,7 +116,10 @@ public class InventoryController : MonoBehaviour {
             flip = false;
 
         Controllers.GetAudioController().PlayButtonSound(); 
-        Controllers.GetUIController().fusionController.SetPrimaryStone((selectedIndex * sign) - 1, flip);
+        // Leaving the inventory applies the queued removals, so a bag stone is found in the bag
+        // as it will be then.
+        RemoveDuplicates();
+        Controllers.GetUIController().fusionController.SetPrimaryStone(flip ? (selectedIndex * sign) - 1 : Controllers.GetSaveController().GetStonesInBag().IndexOf(currentSelected.rockData), flip);
         Controllers.GetUIController().TurnOn("Fusion");
     }
 

@@ -297,6 +297,20 @@ public class InventoryAndFusionTests : GameTest
 	}
 
 	[Fact]
+	public void PowerUpTakesTheSelectedStoneAfterDrags()
+	{
+		Player(5, 100, new int[] { 0 }, 30, 39, 6, 3);
+
+		// A stone not dragged, behind one dragged to a slot
+		Assert.Contains("StoneName: Baby Cowstone", Run("click InventoryButton", "drag 39_1 EquipSlot2", "click 06_1", "click PowerUpButton", "show"));
+		Run("click Exp_0", "click FuseButton", "click YesButton", "wait 2");
+		Assert.Equal(2, Save.GetStonesInBag().Find(s => s.rockIndex == 6).GetCurrentLevel());
+		// A stone dragged back to the bag while another waits to leave it
+		Run("click BackButton", "drag 03_1 EquipSlot3", "drag 00_1 StoneBag", "click 00_1");
+		Assert.Contains("StoneName: Baby Dragonstone", Run("click PowerUpButton", "show"));
+	}
+
+	[Fact]
 	public void SilverAndGoldExpstonesGiveMoreExpForMore()
 	{
 		Player(5, 375, new int[] { 0 }, 6, 31, 32);
