@@ -142,6 +142,10 @@ public class UIController : MonoBehaviour
                 Controllers.GetSaveController().UpdateTimedRewards();
             }
 		}
+		else if(Controllers.GetSaveController().GetEnergy() >= Controllers.GetSaveController().GetMaxEnergy())
+		{
+			energyTimeTracker.enabled = false;
+		}
 
 		if(allUIElements[3].GetActive() && Input.GetKeyDown(KeyCode.Escape))
 		{

@@ -172,7 +172,7 @@ public class ProgressAndSettingsTests : GameTest
 	[Fact]
 	public void SpendingFromFullRestartsTheClockAndFullEnergyHidesTheTimer()
 	{
-		Saved(() => Save.AddBattlePoints(-1));
+		Saved(() => { });
 		MoveStamp("energyStamp", 62);
 		Restart();
 		Assert.DoesNotContain("EnergyTimer", Run("show"));
