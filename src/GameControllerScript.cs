@@ -238,12 +238,13 @@ public class GameControllerScript : MonoBehaviour
 
         case "Move Taken":
             
-                // Returns -1 while nobody has won, otherwise the id of the winning side.
+                // Returns -1 while nobody has won, otherwise the id of the winning side; a cleared
+                // survival or puzzle wave spawns the next one and sets "Game Start", which is kept.
                 int endState = Controllers.GetSceneController().GameEnded();
 
                 // Nothing changes until the scene reports it is ready, so this case can run for
                 // many frames in a row.
-                if (Controllers.GetSceneController().ReadyForTurnTransition())
+                if (Controllers.GetSceneController().ReadyForTurnTransition() && gameState == "Move Taken")
                 {
                     if (endState == -1)
                     {

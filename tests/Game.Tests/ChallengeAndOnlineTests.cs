@@ -119,7 +119,10 @@ public class ChallengeAndOnlineTests : GameTest
 		Assert.Contains("You have defeated this wave.", screen);
 		Assert.Equal(Enemies(35), Reds(screen));
 
-		Run("click OkButton");
+		// The new wave starts over: its number shows and the player moves first.
+		screen = Run("click OkButton", "wait 2", "show");
+		Assert.Contains("BattleEnemyName: Wave: 2", screen);
+		Assert.Contains("(Your Turn)", screen);
 		screen = Play(s => s.Contains("dead") && s.Contains("(Your Turn)"));
 		float killed = (float)Count(screen, @"^  red.*dead\r?$") / Count(screen, @"^  red\d");
 		screen = Run("click OptionsButton", "click ConcedeButton", "show");
