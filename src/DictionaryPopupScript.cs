@@ -116,6 +116,7 @@ public class DictionaryPopupScript : MonoBehaviour
 		// Ignores repeat presses while already closing, which would restart the shrink.
 		if(!poppingBack)
 		{
+			poppingOut = false;
 			poppingBack = true;
 			timer = 0f;
 			Controllers.GetAudioController().PlayButtonSound();

@@ -238,6 +238,7 @@ public class EndMatchPopup : MonoBehaviour
 
     public void NextMenu()
     {
+        poppingOut = false;
         poppingBack = true;
         timer = 0;
     }
@@ -247,6 +248,7 @@ public class EndMatchPopup : MonoBehaviour
     /// </summary>
     public void Continue()
     {
+        poppingOut = false;
         poppingBack = true;
         timer = 0;
         Controllers.GetAudioController().PlayButtonSound();

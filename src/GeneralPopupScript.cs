@@ -15,6 +15,8 @@ public class GeneralPopupScript : MonoBehaviour
 	
 	//Timer for animation
 	float timer;
+	//The frame it last popped out in
+	int openedFrame;
 	
 	//The title of the popup and the message
 	public UILabel title, message;
@@ -182,18 +184,21 @@ public class GeneralPopupScript : MonoBehaviour
 		poppingOut = true;
 		poppingBack = false;
 		timer = 0;
+		openedFrame = Time.frameCount;
 	}
 	
 	//play animation collapse and eventually go somewhere.... a reward
 	//other thing does
 	public void Continue()
 	{
-		// The guard stops a second press during the close animation from running the event twice.
-		if(poppingBack == false && popUpActive == true)
+		// The guard stops a second press during the close animation from running the event twice,
+		// and keeps a popup that the same press or Ok has just opened.
+		if(poppingBack == false && popUpActive == true && openedFrame != Time.frameCount)
 		{
 			Controllers.GetAudioController().PlayButtonSound();
 			Controllers.GetTutorialController().GeneralPopupClicked();
 
+			poppingOut = false;
 			poppingBack = true;
 			timer =0;
 		

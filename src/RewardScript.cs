@@ -263,6 +263,7 @@ public class RewardScript : MonoBehaviour {
         // callbacks fire only once.
         if (!poppingBack)
         {
+            poppingOut = false;
             poppingBack = true;
             timer = 0f;
             Controllers.GetAudioController().PlayButtonSound();

@@ -13,6 +13,11 @@ namespace UnityEngine
 			get { return (float)(Engine.frames * (double)Engine.FrameTime); }
 		}
 
+		public static int frameCount
+		{
+			get { return Engine.frames; }
+		}
+
 		public static float realtimeSinceStartup
 		{
 			get { return time + Engine.pausedSeconds; }

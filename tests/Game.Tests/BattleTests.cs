@@ -134,6 +134,17 @@ public class BattleTests : BattleTest
 	}
 
 	[Fact]
+	public void AnEndPanelTappedAwayWhileItGrowsIsGone()
+	{
+		Battle("Penguin Training Grounds", 0, 5);
+		Run("wait 1", "click OptionsButton");
+		UICamera.Click(GameHost.Find("ConcedeButton"));
+		string menu = TapWhileGrowing("EndMatchContinueButton");
+		Assert.Contains("== MainMenu ==", menu);
+		Assert.DoesNotContain("EndMatchPopup", menu);
+	}
+
+	[Fact]
 	public void OptionsResumeOrConcede()
 	{
 		Battle("Penguin Training Grounds", 0, 5, 9, 5, 12, 5);

@@ -161,6 +161,8 @@ public class BoxAndShopTests : GameTest
 		Assert.Contains("[BronzeKeyButton]\n", full);
 		Assert.Equal(2, Save.GetRubyCount());
 		Assert.Equal(items, Save.GetItemsInBag().Count);
+		// The refusal, opened by the Yes that closed the question, stays until its Ok.
+		Assert.DoesNotContain("PopupTitle", Do("click OkButton"));
 		// A full bag does not stop bag slots from being bought.
 		Assert.Contains("5 extra inventory slots", Do("click 2_Inventory Slots", "click YesButton"));
 		Run("click RewardOkButton");
@@ -174,6 +176,22 @@ public class BoxAndShopTests : GameTest
 		Assert.Contains("PopupTitle: Insufficient Rubies", poor);
 		Assert.Contains("[EnergyBoosterButton]\n", poor);
 		Assert.Equal(20, Save.GetEnergy());
+	}
+
+	[Fact]
+	public void AQuestionCardOrRewardTappedAwayWhileItGrowsIsGone()
+	{
+		Begin(60);
+		Run("click EmbodifierButton");
+		UICamera.Click(GameHost.Find("OnePullButton"));
+		Assert.DoesNotContain("GeneralPopup", TapWhileGrowing("NoButton"));
+
+		Run("click OnePullButton", "click YesButton", "wait 2", "swipe 0 100");
+		Assert.DoesNotContain("DictionaryPopup", TapWhileGrowing("DictionaryOkButton"));
+
+		Run("click BackButton", "click ShopButton", "click 2_Inventory Slots");
+		UICamera.Click(GameHost.Find("YesButton"));
+		Assert.DoesNotContain("RewardPopup", TapWhileGrowing("RewardOkButton"));
 	}
 
 	[Fact]

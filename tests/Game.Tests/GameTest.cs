@@ -33,6 +33,14 @@ public abstract class GameTest : IDisposable
 		get { return Controllers.GetSaveController(); }
 	}
 
+	// Taps a popup's button on the first frame it is drawn, while the popup still grows; returns the screen once settled.
+	protected string TapWhileGrowing(string button)
+	{
+		for (int i = 0; i < 300 && !Run("click " + button).StartsWith("clicked"); i++)
+			Engine.Frame();
+		return Run("show");
+	}
+
 	// Every stone weighs 1 in DescriptionScript, so a test raises one stone's weight to go over a team cost limit.
 	protected static void SetStoneWeight(int stone, int weight)
 	{

@@ -202,6 +202,19 @@ public class TutorialAndStoryTests : GameTest
 	}
 
 	[Fact]
+	public void EscapeDuringTheTutorialShowsAReminderUntilItIsClosed()
+	{
+		Save.SetPlayerProgress(-15);
+		Save.SaveDataToFile();
+		Restart();
+		Ok("You deserve another POWERFUL monster stone!");
+		Reward("Cubstone has been added");
+		Until("Tap on the Inventory button");
+		Assert.Contains("PopupTitle: Tutorial In Progress", Run("key Escape", "show"));
+		Assert.DoesNotContain("GeneralPopup", Run("click OkButton", "show"));
+	}
+
+	[Fact]
 	public void TutorialRefusesWhatItsStepDoesNotAskFor()
 	{
 		Save.SetPlayerProgress(-15);
