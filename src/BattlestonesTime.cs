@@ -34,7 +34,7 @@ public class BattlestonesTime : MonoBehaviour {
             {
                 string response = reader.ReadToEnd();
                 string utcDateTimeString = response.Substring(7, 17);
-                DateTime utcDateTime = DateTime.ParseExact(utcDateTimeString, "yy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal);
+                DateTime utcDateTime = DateTime.ParseExact(utcDateTimeString, "yy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
                 dummyDate = utcDateTime;
             }
             hasGottenOnlineTime = true;

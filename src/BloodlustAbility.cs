@@ -164,11 +164,13 @@ public class BloodlustAbility : Abilities
     }
 
     /// <summary>
-    /// Reset only stops the visual and lowers the counter; it does not call DebuffOwnAttack.
+    /// Reset only stops the visual and lowers the counter while the buff is active; it does not
+    /// call DebuffOwnAttack.
     /// </summary>
     public override void Reset()
     {
-        StopAbilityVisual();
+        if (IsSpellPlaying())
+            StopAbilityVisual();
     }
     #endregion
     public override bool IsSpellPlaying()

@@ -7,7 +7,7 @@ public class CameraFollowerScript : MonoBehaviour
         if (Controllers.GetGameController().playerID == 0)
         {
             Quaternion changeQuat = this.gameObject.transform.rotation;
-            changeQuat.y = 180;
+            changeQuat = Quaternion.Euler(changeQuat.eulerAngles.x, 180, changeQuat.eulerAngles.z);
             this.gameObject.transform.rotation = changeQuat;
         }
     }

@@ -124,7 +124,7 @@ public class DescriptionScript : MonoBehaviour
 		description[9] = "When hit by an ally, heals all other friendly units!";
 		stoneModifiers[9,0] = 2;
 		stoneModifiers[9,1] = 2;
-		stoneModifiers[9,2] = 2;
+		stoneModifiers[9,2] = 1;
 		stoneModifiers[9,3] = 1;
 		stoneWeight[9] = 1;
 

@@ -344,6 +344,10 @@ public class Embodifier : MonoBehaviour {
 		showRarity = false;
 		curEyeColor = 0;
 		readyForSwipe = false;
+		eyeRed = false;
+		shakeAnimation = false;
+		revealStone = false;
+		rubyCost = 0;
 		resetAll = true;
 		// playOnce makes the next idle frame play HandDown before the buttons come back.
 		playOnce = true;

@@ -69,8 +69,8 @@ public class EndMatchPopup : MonoBehaviour
             }
 
         }
-        // Escape (the Android back key) acts like Continue while the popup is shown.
-        if (popUpActive && Input.GetKeyDown(KeyCode.Escape))
+        // Escape (the Android back key) acts like Continue while the popup is shown and not closing.
+        if (popUpActive && !poppingBack && Input.GetKeyDown(KeyCode.Escape))
         {
             Continue();
         }
@@ -81,6 +81,8 @@ public class EndMatchPopup : MonoBehaviour
         victoryObject.SetActive(true);
         defeatObject.SetActive(false);
         defeatNoReviveObject.SetActive(false);
+        legendaryDefeatObject.SetActive(false);
+        legendaryVictoryObject.SetActive(false);
 
         inGameUI.Continue();
         inGameUI.disableButtons = true;

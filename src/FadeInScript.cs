@@ -31,7 +31,7 @@ public class FadeInScript : MonoBehaviour {
 			// fade-in jumps to the full value first.
 			GetComponent<UISprite>().alpha = Mathf.Lerp(FadeInAlpha,FadedOutAlpha,timer);
 			if(timer >= 1){
-				fadeIn = false;
+				fadeOut = false;
 			}
 		} 
 	}

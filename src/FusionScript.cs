@@ -335,7 +335,8 @@ public class FusionScript : MonoBehaviour
 		{
 			return;
 		}
-		
+		// No second fusion can be confirmed while this one plays; SetPrimaryStone keeps it off.
+		fuseButton.isEnabled = false;
 		
 		//check if experience or evol first
 		if(materialIndex == 0)

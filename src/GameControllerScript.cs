@@ -69,10 +69,10 @@ public class GameControllerScript : MonoBehaviour
     void Update()
     {
         //Debug - Clear Money
-        if(Input.GetKeyDown(KeyCode.O))
+        if(Controllers.GetGameController().DebugMode && Input.GetKeyDown(KeyCode.O))
         {
-            // Pressing O in any build adds the negative of the current ruby count, which brings
-            // the balance to zero.
+            // Pressing O in a debug build adds the negative of the current ruby count, which
+            // brings the balance to zero.
             Controllers.GetSaveController().AddRuby(-Controllers.GetSaveController().GetRubyCount());
         }
 
@@ -416,6 +416,8 @@ public class GameControllerScript : MonoBehaviour
         traceGameState = "Menus";
         paidToContinue = false;
         quit = false;
+        hasSelfCountdownStarted = false;
+        hasOpponentCountdownStarted = false;
         Controllers.GetNetworkController().networkState = NetworkState.DISCONNECTED;
      }
 

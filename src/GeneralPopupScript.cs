@@ -94,6 +94,7 @@ public class GeneralPopupScript : MonoBehaviour
 	{
 		title.text = _title;
 		message.text = _message;
+		eventType = string.Empty;
 		
 		soloOkButton.gameObject.SetActive (true);
 		for(int i = 0; i < 2;i++)
@@ -284,8 +285,8 @@ public class GeneralPopupScript : MonoBehaviour
 		}
 		
 		// If a popup is already showing, only its text and buttons change and no new open
-		// animation starts.
-		if(popUpActive == false)
+		// animation starts; one that is closing opens again.
+		if(popUpActive == false || poppingBack)
 		{
 			PopOut ();
 		}

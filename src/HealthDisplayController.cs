@@ -27,7 +27,7 @@ public class HealthDisplayController : MonoBehaviour {
         blueHealthColor = new Color( 33/255.0f, 132/255.0f, 225/255.0f);
         healthBarSprites = GetComponentsInChildren<SpriteRenderer>();
         healthBarText= GetComponentInChildren<TextMesh>();
-        StartCoroutine(ToggleSpriteFadeInAndOut());
+        StartCoroutine("ToggleSpriteFadeInAndOut");
     }
 	
 	// Update is called once per frame

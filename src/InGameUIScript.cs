@@ -73,8 +73,8 @@ public class InGameUIScript : MonoBehaviour {
                     options.transform.localScale = Vector3.Slerp(Vector3.one * extra, Vector3.one, (timer - 1.5f) * 2.0f);
                 }
                 playerName.alpha = Mathf.Lerp(0.0f, 1.0f, timer - 1.0f);
-                // Enemy name only appears in online battles; offline it stays at the alpha 0 set
-                // by ResetAll.
+                // Enemy name fades in only in online battles; offline it keeps the alpha 1 set by
+                // BeginInGameUI, so the challenge modes' count shows.
                 if (isOnlineBattle)
                     enemyName.alpha = Mathf.Lerp(0.0f, 1.0f, timer - 1.0f);
             }

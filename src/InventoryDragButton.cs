@@ -102,12 +102,12 @@ public class InventoryDragButton : UIDragDropItem
                 background.enabled = true;
             }
 
-            if (!levelIndicator)
+            if (!levelIndicator.enabled)
             {
                 levelIndicator.enabled = true;
             }
 
-            if (!levelLabel)
+            if (!levelLabel.enabled)
             {
                 levelLabel.enabled = true;
             }

@@ -30,7 +30,7 @@ public class MarkerFadeScript : MonoBehaviour
         {
             if (!pulsingBackward)
             {
-                while (marker.color.a < maxAlpha)
+                while (shouldPulse && marker.color.a < maxAlpha)
                 {
                     Color storeColor = marker.color;
                     storeColor.a += 1 * Time.deltaTime;
@@ -45,7 +45,7 @@ public class MarkerFadeScript : MonoBehaviour
             }
             else
             {
-                while (marker.color.a > minAlpha)
+                while (shouldPulse && marker.color.a > minAlpha)
                 {
                     Color storeColor = marker.color;
                     storeColor.a -= 1 * Time.deltaTime;

@@ -233,12 +233,9 @@ public class NetworkControllerScript : Photon.MonoBehaviour
 
     public void JoinRandomRoom()
     {
-        if (PhotonNetwork.countOfRooms > 0)
+        if (PhotonNetwork.countOfRooms > 0 && (PhotonNetwork.countOfPlayersInRooms / PhotonNetwork.countOfRooms) < 2)
         {
-            if ((PhotonNetwork.countOfPlayersInRooms / PhotonNetwork.countOfRooms) < 2)
-            {
-                PhotonNetwork.JoinRandomRoom();
-            }
+            PhotonNetwork.JoinRandomRoom();
         }
         else
         {

@@ -82,10 +82,12 @@ public class NetworkTracerScript : Photon.MonoBehaviour
 		if(Controllers.GetNetworkController().networkState != NetworkState.GAME_STARTED)
 			return;
 	
-		// Binding is retried every frame until the scene controller returns a stone. The code
-		// below assumes targetRock is set.
+		// Binding is retried every frame until the scene controller returns a stone; the code
+		// below waits for it.
 		if(targetRock == null)
 			BindTracerToStone(playerID, rockIndexInHolder);
+		if(targetRock == null)
+			return;
 
 		if(!photonView.isMine)
 		{

@@ -30,7 +30,7 @@ public class ResourceObjectController : MonoBehaviour
 
         // figure out the correct string portion
         string type;
-        if (typeOfResource == (int)OBJECTS.MINERAL) { type = "Minerals"; }
+        if (typeOfResource == (int)OBJECTS.MINERAL) { type = "Minerals!"; }
         else if (typeOfResource == (int)OBJECTS.BRONZEEXP || typeOfResource == (int)OBJECTS.SILVEREXP || typeOfResource == (int)OBJECTS.GOLDEXP) { type = "Exp Stone!"; }
         else if (typeOfResource == (int)OBJECTS.SILVEREVO || typeOfResource == (int)OBJECTS.GOLDEVO) { type = "Evolution Stone!"; }
         else if (typeOfResource == (int)OBJECTS.BRONZEKEY || typeOfResource == (int)OBJECTS.SILVERKEY || typeOfResource == (int)OBJECTS.GOLDKEY) { type = "Key!"; }
@@ -41,7 +41,7 @@ public class ResourceObjectController : MonoBehaviour
             type = "Undefined";
         }
 
-        string displayText = "+" + value.ToString() + " " + type + "!";
+        string displayText = "+" + value.ToString() + " " + type;
         Color greenColor = new Color(.12941176f, 1f, .45098039f);
 
         // display floating text
@@ -58,13 +58,13 @@ public class ResourceObjectController : MonoBehaviour
 		while(true)
 		{
 			float distance = (transform.position - resourceUI.transform.position).magnitude;
-			// Stops within 2 units rather than exactly, since steps can overshoot the target.
+			// Stops within 2 units; a step never passes the target, however long the frame.
 			if(distance < 2.0f)
 			{
 				break;
 			}
 
-			transform.position -= dir * Time.deltaTime * (3f);
+			transform.position = Vector3.MoveTowards(transform.position, resourceUI.transform.position, dir.magnitude * Time.deltaTime * (3f));
 
 
 			yield return 0;

@@ -56,7 +56,8 @@ public class ResourceObjectTouchController : MonoBehaviour
 		yield return new WaitForSeconds(1.0f);
 
 		ResourceObjectController tempResource = (transform.parent.gameObject.GetComponent<ResourceObjectController>());
-		if(tempResource != null)
+		// Loot tapped during the fade is already flying to the chest and is credited on arrival.
+		if(tempResource != null && !hasBeenCollected)
 		{
 			// Marked collected so a tap during destruction cannot also pick it up.
 			hasBeenCollected = true;

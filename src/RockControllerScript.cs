@@ -549,10 +549,10 @@ public class RockControllerScript : MonoBehaviour {
 		
 		for(int i = 0; i < materialList.Count; i++)
 		{
-			// These calls make new enumerators and stop nothing, so fade-ins and fade-outs that
-			// are already running keep going.
+			// Stopping by a new enumerator stops nothing, so a running fade-in keeps going; a
+			// fade-out, started by name, is stopped so it cannot cancel the fade-in.
 			StopCoroutine(FadeMaterialIn(i));
-			StopCoroutine(FadeMaterialOut(i));
+			StopCoroutine("FadeMaterialOut");
 
 			StartCoroutine(FadeMaterialIn(i));
 		}
@@ -575,7 +575,7 @@ public class RockControllerScript : MonoBehaviour {
 		
 		for(int i = 0; i < materialList.Count; i++)
 		{
-			StartCoroutine(FadeMaterialOut(i));
+			StartCoroutine("FadeMaterialOut", i);
 		}
 		
 		Controllers.GetAudioController().PlayStoneFreeze();

@@ -686,7 +686,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetGameController().currentSinglePlayerLevel = puzzleMode;
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,1);
+		int randCrap = UnityEngine.Random.Range(0,2);
 		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
         currentTerrain = randCrap;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
@@ -729,7 +729,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetGameController().currentSinglePlayerLevel = allRandomMode;
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,1);
+		int randCrap = UnityEngine.Random.Range(0,2);
 		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
         currentTerrain = randCrap;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
@@ -778,7 +778,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetGameController().currentSinglePlayerLevel = survivalMode;
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,1);
+		int randCrap = UnityEngine.Random.Range(0,2);
 		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
         currentTerrain = randCrap;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
@@ -1047,7 +1047,7 @@ public class SceneControllerScript : MonoBehaviour
 	{
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,1);
+		int randCrap = UnityEngine.Random.Range(0,2);
 		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
         currentTerrain = randCrap;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //

@@ -79,6 +79,7 @@ public class TouchControllerScript : MonoBehaviour {
 		if(Input.GetMouseButtonDown(0)){
 			
 			transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,distFromCamera));
+			currentPos = transform.position;
 			
 			touchBegan = true;
 			trackLastFrame = true;
@@ -240,8 +241,8 @@ public class TouchControllerScript : MonoBehaviour {
 				
 				
 				
-				// On the first frame after a press, trackLastFrame is false and the segment has
-				// zero length, so no stone is hit until the pointer moves.
+				// A press moves currentPos to the press point, so on the first frame the segment has
+				// zero length and no stone is hit until the pointer moves.
 				if(trackLastFrame){
 					lastFramePost = currentPos;
 				}else{

@@ -175,13 +175,14 @@ public class UIController : MonoBehaviour
         }
     }
 
+    private float cheatRubyCount;
     public void GiveCheatRuby()
     {
-        resetToFactoryCount++;
-        if (resetToFactoryCount > 20)
+        cheatRubyCount++;
+        if (cheatRubyCount > 20)
         {
             Controllers.GetSaveController().AddRuby(5);
-            resetToFactoryCount = 0;
+            cheatRubyCount = 0;
         }
     }
 
@@ -236,6 +237,7 @@ public class UIController : MonoBehaviour
     public void TurnOn(string parentName)
     {
         resetToFactoryCount = 0;
+        cheatRubyCount = 0;
 		if (curMenu != parentName || parentName == "MainMenu")
 		{
 			root.SetActive(true);

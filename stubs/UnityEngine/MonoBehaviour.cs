@@ -17,6 +17,12 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			IEnumerator routine = (IEnumerator)Engine.FindMethod(GetType(), methodName).Invoke(this, new object[] { value });
+			return Engine.StartCoroutine(this, routine, methodName);
+		}
+
 		public void StopCoroutine(IEnumerator routine)
 		{
 			Engine.StopCoroutines(this, routine, null);

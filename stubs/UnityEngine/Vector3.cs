@@ -61,6 +61,14 @@ namespace UnityEngine
 			return a + (b - a) * Mathf.Clamp01(t);
 		}
 
+		// Steps from current toward target by at most maxDistanceDelta, never past it.
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			Vector3 toTarget = target - current;
+			float distance = toTarget.magnitude;
+			return distance <= maxDistanceDelta || distance < 1e-5f ? target : current + toTarget / distance * maxDistanceDelta;
+		}
+
 		// Turns the direction by the angle and blends the length, as Unity does.
 		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
 		{

@@ -93,10 +93,24 @@ public class BattleTests : BattleTest
 		Assert.Contains("blue2 (yours) Pigletstone lv 5  HP 82/116  at 515,192  <- to play", turn);
 
 		Swipe("red1");
-		Assert.Contains("red1 Orcstone lv 7  HP -15/37", Run("wait 0.5", "show"));
-		Assert.Contains("+100 Minerals!", Run("tap Mineral", "show"));
+		Assert.Contains("red1 Orcstone lv 7  HP -11/37", Run("wait 0.5", "show"));
+		// Tapped as it fades, it still reaches the chest
+		Assert.Contains("+100 Minerals!", Run("wait 2.6", "tap Mineral", "show"));
 		Assert.Contains("ChestMinerals: 100", Run("wait 1", "click TreasureChest", "show"));
 		Assert.Equal(0, Save.GetMineralCount());
+	}
+
+	[Fact]
+	public void ABattleWonByASwipeLeavesTheNextBattlesTurnTimerToRun()
+	{
+		Battle("Penguin Training Grounds", 5, 70);
+		Swipe("red1");
+		WaitForTurn();
+		Swipe("red2");
+		Assert.Contains("VictoryText: Victory!", Run("wait 8", "show"));
+		Run("click EndMatchContinueButton", "wait 3", "click PlayButton", "click Penguin Training Grounds");
+		WaitForTurn();
+		Assert.Contains("Turn Ending", Run("wait 994", "show"));
 	}
 
 	[Fact]
@@ -251,7 +265,7 @@ public class BattleTests : BattleTest
 		Run("click PlayButton", "pick ClusterList Special Dungeons", "click Bronze Expstone Farm");
 		WaitForTurn();
 		Swipe("red1");
-		Assert.Contains("+1 Exp Stone!!", Run("wait 0.5", "tap BronzeExp", "show"));
+		Assert.Contains("texts: +1 Exp Stone!\n", Run("wait 0.5", "tap BronzeExp", "show"));
 		// No key drops in this game's loot, so one is put in the tally as a pickup would.
 		Controllers.GetRewardController().AddValue((int)OBJECTS.BRONZEKEY, 1);
 

@@ -62,6 +62,15 @@ public class BoxAndShopTests : GameTest
 	}
 
 	[Fact]
+	public void LeavingTheBoxDuringAPullDropsWhatWasLeft()
+	{
+		Begin(60);
+		Run("click EmbodifierButton", "click OnePullButton", "click YesButton", "wait 2", "swipe 0 100", "wait 1");
+		Assert.DoesNotContain("Pandaro Bounce", Do("click BackButton", "click EmbodifierButton", "wait 1"));
+		Assert.Contains("[OnePullButton]\n", Do("wait 8"));
+	}
+
+	[Fact]
 	public void TenPullRevealsTenStonesThenAGridWhoseCellsOpenTheirDescriptions()
 	{
 		Begin(60);

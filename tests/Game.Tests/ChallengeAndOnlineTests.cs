@@ -200,6 +200,18 @@ public class ChallengeAndOnlineTests : GameTest
 		Assert.Contains("Leaderboard " + RandomBoard + ": no scores", Printed("click All Random Battle/LeaderboardButton"));
 	}
 
+	[Fact]
+	public void AStoryWinAfterALegendaryWinShowsTheVictoryPanelAlone()
+	{
+		Veteran();
+		Controllers.GetGameController().DebugMode = true;
+		Challenge("Puzzle Mode");
+		Run("key LeftShift+E", "wait 8", "click EndMatchContinueButton", "wait 3", "click PlayButton", "wait 2", "click Orc Training Grounds", "wait 6");
+		string screen = Run("key LeftShift+E", "wait 8", "show");
+		Assert.Contains("VictoryText: Victory!", screen);
+		Assert.Equal("", Ended(screen));
+	}
+
 	// ---------------------------------------------------------------- all random (J12)
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using Xunit;
 
 // Issue 10: the inventory (J14), equipping (J15), selling (J16), overflow (J17) and fusion (J18).
@@ -284,7 +285,12 @@ public class InventoryAndFusionTests : GameTest
 		Assert.Contains("[FuseButton]\n", screen);
 
 		Assert.Contains("PopupMessage: Fuse to give Baby Cowstone 1000 experience?", Run("click FuseButton", "show"));
-		screen = Run("click YesButton", "wait 2", "show");
+		// Fuse is refused while the fusion plays
+		UICamera.Click(GameHost.Find("YesButton"));
+		Engine.Frame();
+		UICamera.Click(GameHost.Find("FuseButton"));
+		UICamera.Click(GameHost.Find("YesButton"));
+		screen = Run("wait 2", "show");
 		Assert.Contains("Level: 2", screen);
 		Assert.Contains("Minerals: 60", screen);
 		Assert.Contains("[Exp_0] \"x1\"\n", screen);

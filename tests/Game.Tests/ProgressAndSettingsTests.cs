@@ -269,6 +269,7 @@ public class ProgressAndSettingsTests : GameTest
 
 		Assert.Contains("RubyCount: 0", Taps("CheatButton", 20));
 		Assert.Contains("RubyCount: 5", Taps("CheatButton", 1));
+		Assert.Contains("RubyCount: 5", Run("key O", "show"));
 		Assert.Contains("PlayerName: Ada", Taps("ResetButton", 9));
 		string screen = Taps("ResetButton", 1);
 		Assert.Contains("PlayerName: Player", screen);
@@ -279,7 +280,7 @@ public class ProgressAndSettingsTests : GameTest
 	}
 
 	[Fact]
-	public void BothButtonsShareOneCountThatAMenuChangeClears()
+	public void EachButtonKeepsItsOwnCountThatAMenuChangeClears()
 	{
 		Saved(() => Save.SetPlayerName("Ada"));
 		Restart();
@@ -287,7 +288,8 @@ public class ProgressAndSettingsTests : GameTest
 		Taps("ResetButton", 9);
 		Run("click InventoryButton", "click BackButton");
 		Assert.Contains("PlayerName: Ada", Taps("ResetButton", 1));
-		Taps("CheatButton", 8);
+		Assert.Contains("RubyCount: 0", Taps("CheatButton", 20));
+		Assert.Contains("PlayerName: Ada", Taps("ResetButton", 8));
 		Assert.Contains("PlayerName: Player", Taps("ResetButton", 1));
 	}
 }
