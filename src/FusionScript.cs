@@ -335,8 +335,11 @@ public class FusionScript : MonoBehaviour
 		{
 			return;
 		}
-		// No second fusion can be confirmed while this one plays; SetPrimaryStone keeps it off.
+		// No second fusion or other material can be picked while this one plays; SetPrimaryStone
+		// keeps Fuse off and loads the materials again.
 		fuseButton.isEnabled = false;
+		for(int i = 0; i < materialButtons.Length; i++)
+			materialButtons[i].Disable(false);
 		
 		//check if experience or evol first
 		if(materialIndex == 0)

@@ -321,9 +321,15 @@ public class InventoryAndFusionTests : GameTest
 	{
 		Player(5, 375, new int[] { 0 }, 6, 31, 32);
 
-		string screen = Run("click InventoryButton", "click 06_1", "click PowerUpButton", "click Exp_1", "click FuseButton", "click YesButton", "wait 2", "show");
+		Run("click InventoryButton", "click 06_1", "click PowerUpButton", "click Exp_1", "click FuseButton");
+		UICamera.Click(GameHost.Find("YesButton"));
+		Engine.Frame();
+		// A material picked while the fusion plays is refused
+		UICamera.Click(GameHost.Find("Exp_2"));
+		string screen = Run("wait 2", "show");
 		Assert.Contains("Level: 4", screen);
 		Assert.Contains("Minerals: 275", screen);
+		Assert.Contains("[Exp_1] \"x0\"", screen);
 		screen = Run("click Exp_2", "show");
 		Assert.Contains("Gain: gain 10,000 exp (consumes 1)", screen);
 		screen = Run("click FuseButton", "click YesButton", "wait 2", "show");
