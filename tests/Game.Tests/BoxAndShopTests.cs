@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// Pandaro's box, the shop with rubies and the paid rubies (issue 11, jobs 1 to 3).
+// Pandaro's box, the shop with rubies and the paid rubies.
 public class BoxAndShopTests : GameTest
 {
 	// A saved game past the tutorial, holding this many rubies.

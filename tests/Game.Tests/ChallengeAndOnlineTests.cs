@@ -6,7 +6,7 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the legendary challenges (survival, puzzle, all random), their leaderboards, online play with
+// The legendary challenges (survival, puzzle, all random), their leaderboards, online play with
 // the Pandaro fallback, and achievements.
 public class ChallengeAndOnlineTests : GameTest
 {
@@ -102,7 +102,7 @@ public class ChallengeAndOnlineTests : GameTest
 		return lines;
 	}
 
-	// ---------------------------------------------------------------- survival (J10)
+	// ---------------------------------------------------------------- survival
 
 	[Fact]
 	public void SurvivalFightsTheStoryStagesWaveByWaveAndConcedingReportsPartialCredit()
@@ -177,7 +177,7 @@ public class ChallengeAndOnlineTests : GameTest
 		}
 	}
 
-	// ---------------------------------------------------------------- puzzle (J11) and leaderboards (J25)
+	// ---------------------------------------------------------------- puzzle and leaderboards
 
 	[Fact]
 	public void PuzzleCountsTurnsAndReportsThemOnAWinThenEachCardShowsItsBoard()
@@ -212,7 +212,7 @@ public class ChallengeAndOnlineTests : GameTest
 		Assert.Equal("", Ended(screen));
 	}
 
-	// ---------------------------------------------------------------- all random (J12)
+	// ---------------------------------------------------------------- all random
 
 	[Fact]
 	public void AllRandomPitsThreeRandomFinalFormsAgainstFiveAndCountsTheWin()
@@ -236,7 +236,7 @@ public class ChallengeAndOnlineTests : GameTest
 		Assert.Equal(1, Save.GetAllRandomWins());
 	}
 
-	// ---------------------------------------------------------------- online play (J13)
+	// ---------------------------------------------------------------- online play
 
 	[Fact]
 	public void OnlineWithNoChallengerFallsBackToADuelWithPandaro()
@@ -306,7 +306,7 @@ public class ChallengeAndOnlineTests : GameTest
 		Assert.DoesNotContain("== GeneralPopup ==", screen);
 	}
 
-	// ---------------------------------------------------------------- achievements (J24)
+	// ---------------------------------------------------------------- achievements
 
 	[Fact]
 	public void ClearingTheLastStageOfTrialsOfAWarriorUnlocksWarrior()

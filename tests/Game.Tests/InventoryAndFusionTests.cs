@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the inventory (J14), equipping (J15), selling (J16), overflow (J17) and fusion (J18).
+// The inventory, equipping, selling, overflow and fusion.
 public class InventoryAndFusionTests : GameTest
 {
 	// A player past the tutorial (or at the tutorial step given) with this team, bag and minerals.
@@ -41,7 +41,7 @@ public class InventoryAndFusionTests : GameTest
 		return text.Split(part).Length - 1;
 	}
 
-	// ------------------------------------------------------------------ J14 browse, select, describe
+	// ------------------------------------------------------------------ browse, select, describe
 
 	[Fact]
 	public void InventoryShowsSlotsBagAndItemsAndDescribesTheSelectedStone()
@@ -100,7 +100,7 @@ public class InventoryAndFusionTests : GameTest
 		Assert.DoesNotContain("SelectedName", Run("click 1", "show"));
 	}
 
-	// ------------------------------------------------------------------ J15 equip, unequip, reorder
+	// ------------------------------------------------------------------ equip, unequip, reorder
 
 	[Fact]
 	public void DraggingEquipsReordersAndUnequipsAndTheOrderIsTheTurnOrder()
@@ -192,7 +192,7 @@ public class InventoryAndFusionTests : GameTest
 		Assert.Contains("TeamCost: team cost 4/3 (red)", Run("drag 06_1 EquipSlot2", "show"));
 	}
 
-	// ------------------------------------------------------------------ J16 sell
+	// ------------------------------------------------------------------ sell
 
 	[Fact]
 	public void SellingAStoneNamesThePriceRemovesItAndPaysOnce()
@@ -225,7 +225,7 @@ public class InventoryAndFusionTests : GameTest
 		Assert.Equal(0, Save.GetMineralCount());
 	}
 
-	// ------------------------------------------------------------------ J17 overflow
+	// ------------------------------------------------------------------ overflow
 
 	[Fact]
 	public void AFullBagAsksToBuySpaceAndBuyingKeepsEverything()
@@ -265,7 +265,7 @@ public class InventoryAndFusionTests : GameTest
 		Assert.Equal(Many(20, 0), Save.GetItemsInBag().ToArray());
 	}
 
-	// ------------------------------------------------------------------ J18 fusion
+	// ------------------------------------------------------------------ fusion
 
 	[Fact]
 	public void PowerUpWithABronzeExpstoneGivesExpForMineralsAndUsesTheStone()

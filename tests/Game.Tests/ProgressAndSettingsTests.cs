@@ -4,7 +4,7 @@ using System.IO;
 using Xunit;
 
 // Levels, timed energy and battle points, the player's name, sound and app pauses, reset and the
-// ruby cheat (issue 11, jobs 4 to 8).
+// ruby cheat.
 public class ProgressAndSettingsTests : GameTest
 {
 	// The first story stage, won in two swipes by a team of final forms at level 30.

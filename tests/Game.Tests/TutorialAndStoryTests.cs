@@ -81,7 +81,7 @@ public class TutorialAndStoryTests : GameTest
 		return Until("(Your Turn)");
 	}
 
-	// ------------------------------------------------------------------ job 1: the tutorial
+	// ------------------------------------------------------------------ the tutorial
 
 	[Fact]
 	public void NewGameGoesThroughTheTutorialToItsPartingAdvice()
@@ -236,7 +236,7 @@ public class TutorialAndStoryTests : GameTest
 		Assert.Equal(-17, Save.GetPlayerProgress());
 	}
 
-	// ------------------------------------------------------------------ job 2: choosing a story stage
+	// ------------------------------------------------------------------ choosing a story stage
 
 	[Fact]
 	public void PlayListsTheClustersStagesAndStartsAnUnlockedOne()
@@ -292,7 +292,7 @@ public class TutorialAndStoryTests : GameTest
 		Assert.DoesNotContain("== Battle", Run("show"));
 	}
 
-	// ------------------------------------------------------------------ job 4: the end of a battle
+	// ------------------------------------------------------------------ the end of a battle
 
 	[Fact]
 	public void WinningTheClustersLastStageUnlocksTheNextAndPaysItsRubies()
