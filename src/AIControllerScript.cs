@@ -82,7 +82,7 @@ public class AIControllerScript : MonoBehaviour
         {
             // Red rocks compete with blue ones by distance; only living teammates with ability
             // type 0, other than the striker itself, count.
-            if (redRocks[i].isAlive() && redRocks[currentTarget] != redRocks[i] && redRocks[i].ability.GetAbilityType() == 0)
+            if (redRocks[i].isAlive() && redRocks[currentTarget] != redRocks[i] && redRocks[i].ability.GetAbilityType() == (int)Abilities.AbilityType.TYPE_DAMAGE)
             {
                 float temp = (redRocks[i].transform.position - strikerPosition).magnitude;
                 if (temp < distance)

@@ -24,7 +24,7 @@ public abstract class Abilities : MonoBehaviour
 	// Each ability sets its type in Start; until then it triggers on nothing.
 	protected int abilityType = (int)AbilityType.TYPE_BASIC;
 	// Count of visuals playing.
-	protected int isSpellPlaying;
+	protected int spellsPlaying;
 	
 	public abstract void TriggerSound();
 	public abstract void TriggerAbilityVisual();

@@ -45,14 +45,14 @@ public class BloodlustAbility : Abilities
     }
     void StartParticleAnimation()
     {
-        isSpellPlaying++;
+        spellsPlaying++;
         procParticleEffect.Play();
 
     }
     void StopParticleAnimation()
     {
         procParticleEffect.Stop();
-        isSpellPlaying--;
+        spellsPlaying--;
 
     }
 
@@ -65,7 +65,7 @@ public class BloodlustAbility : Abilities
 
     void BuffOwnAttack(RockControllerScript self, int level, int maxLevel)
     {
-        int healAmount = 0;
+        int bonusDamage = 0;
         float tempDamage = 0;
         if (maxLevel == 30)
         {
@@ -73,20 +73,20 @@ public class BloodlustAbility : Abilities
             // reaching about 0.8625x at level 30. Example: level 11 with bonusDamageAmount 40
             // gives (10 * 0.0125 + 0.5) * 40 = 25.
             tempDamage = ((level - 1) * (12.5f / 1000.0f) + 0.5f) * bonusDamageAmount;
-            healAmount = (int)tempDamage;
+            bonusDamage = (int)tempDamage;
         }
         else if (maxLevel == 50)
         {
             tempDamage = ((level - 1) * (0.73f / 100.0f) + 0.5f) * bonusDamageAmount;
-            healAmount = (int)tempDamage;
+            bonusDamage = (int)tempDamage;
         }
         else
         {
             tempDamage = ((level - 1) * (51f / 10000.0f) + 0.5f) * bonusDamageAmount;
-            healAmount = (int)tempDamage;
+            bonusDamage = (int)tempDamage;
         }
         // The bonus is persistent, so the same amount must be subtracted later by DebuffOwnAttack.
-        self.IncreaseBonusDamagePersistent(healAmount, false);
+        self.IncreaseBonusDamagePersistent(bonusDamage, false);
     }
 
     /// <summary>
@@ -96,25 +96,25 @@ public class BloodlustAbility : Abilities
     /// </summary>
     void DebuffOwnAttack(RockControllerScript self, int level, int maxLevel)
     {
-        int healAmount = 0;
+        int bonusDamage = 0;
         float tempDamage = 0;
         if (maxLevel == 30)
         {
             tempDamage = ((level - 1) * (12.5f / 1000.0f) + 0.5f) * bonusDamageAmount;
-            healAmount = (int)tempDamage;
+            bonusDamage = (int)tempDamage;
         }
         else if (maxLevel == 50)
         {
             tempDamage = ((level - 1) * (0.73f / 100.0f) + 0.5f) * bonusDamageAmount;
-            healAmount = (int)tempDamage;
+            bonusDamage = (int)tempDamage;
         }
         else
         {
             tempDamage = ((level - 1) * (51f / 10000.0f) + 0.5f) * bonusDamageAmount;
-            healAmount = (int)tempDamage;
+            bonusDamage = (int)tempDamage;
         }
         // Negating the amount reuses the increase call to undo the buff.
-        self.IncreaseBonusDamagePersistent(-healAmount, false);
+        self.IncreaseBonusDamagePersistent(-bonusDamage, false);
     }
     #region Ability Handling
 
@@ -175,7 +175,7 @@ public class BloodlustAbility : Abilities
     #endregion
     public override bool IsSpellPlaying()
     {
-        return (isSpellPlaying != 0);
+        return (spellsPlaying != 0);
     }
 
     public override int GetAbilityType()

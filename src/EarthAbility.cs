@@ -51,12 +51,12 @@ public class EarthAbility : Abilities
     /// </summary>
     IEnumerator StartParticleAnimation()
     {
-        isSpellPlaying++;
+        spellsPlaying++;
         procParticleEffect.Play();
         yield return new WaitForSeconds(playTime);
         procParticleEffect.Stop();
         while (procParticleEffect.isPlaying) yield return 0;
-        isSpellPlaying--;
+        spellsPlaying--;
 
     }
     void BuffAllAlliesAttack(List<RockControllerScript> allyRocks, bool isMegaProc, int level, int maxLevel)
@@ -126,7 +126,7 @@ public class EarthAbility : Abilities
     #endregion
     public override bool IsSpellPlaying()
     {
-        return (isSpellPlaying != 0);
+        return (spellsPlaying != 0);
     }
 
     public override int GetAbilityType()

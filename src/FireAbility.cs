@@ -44,12 +44,12 @@ public class FireAbility : Abilities
     }
     IEnumerator StartParticleAnimation()
     {
-        isSpellPlaying++;
+        spellsPlaying++;
         procParticleEffect.Play();
         yield return new WaitForSeconds(playTime);
         procParticleEffect.Stop();
         while (procParticleEffect.isPlaying) yield return 0;
-        isSpellPlaying--;
+        spellsPlaying--;
 
     }
 
@@ -122,7 +122,7 @@ public class FireAbility : Abilities
     #endregion
     public override bool IsSpellPlaying()
     {
-        return (isSpellPlaying != 0);
+        return (spellsPlaying != 0);
     }
 
     public override int GetAbilityType()

@@ -45,12 +45,12 @@ public class HealAbility : Abilities
     }
     IEnumerator StartParticleAnimation()
     {
-        isSpellPlaying++;
+        spellsPlaying++;
         procParticleEffect.Play();
         yield return new WaitForSeconds(playTime);
         procParticleEffect.Stop();
         while (procParticleEffect.isPlaying) yield return 0;
-        isSpellPlaying--;
+        spellsPlaying--;
 
     }
     void HealAllAllies(List<RockControllerScript> allyRocks, bool isMegaProc, int level, int maxLevel)
@@ -117,7 +117,7 @@ public class HealAbility : Abilities
     #endregion
     public override bool IsSpellPlaying()
     {
-        return (isSpellPlaying != 0);
+        return (spellsPlaying != 0);
     }
 
     public override int GetAbilityType()

@@ -48,12 +48,12 @@ public class LifestealAbility : Abilities
     }
     IEnumerator StartParticleAnimation()
     {
-        isSpellPlaying++;
+        spellsPlaying++;
         procParticleEffect.Play();
         yield return new WaitForSeconds(playTime);
         procParticleEffect.Stop();
         while (procParticleEffect.isPlaying) yield return 0;
-        isSpellPlaying--;
+        spellsPlaying--;
 
     }
 
@@ -116,7 +116,7 @@ public class LifestealAbility : Abilities
     #endregion
     public override bool IsSpellPlaying()
     {
-        return (isSpellPlaying != 0);
+        return (spellsPlaying != 0);
     }
 
     public override int GetAbilityType()

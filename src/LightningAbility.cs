@@ -46,12 +46,12 @@ public class LightningAbility : Abilities
     }
     IEnumerator StartParticleAnimation()
     {
-        isSpellPlaying++;
+        spellsPlaying++;
         procParticleEffect.Play();
         yield return new WaitForSeconds(playTime);
         procParticleEffect.Stop();
         while (procParticleEffect.isPlaying) yield return 0;
-        isSpellPlaying--;
+        spellsPlaying--;
 
     }
 
@@ -92,30 +92,30 @@ public class LightningAbility : Abilities
             rockController.PlaySound(true);
 
             //Do Damage on random enemy
-            int debuffValue = 0;
+            int damageDealt = 0;
             float tempDamage = 0;
             if (maxLevel == 30)
             {
                 tempDamage = ((level - 1) * (12.5f / 1000.0f) + 0.5f) * this.damageDealthAmount;
-                debuffValue = (int)tempDamage;
+                damageDealt = (int)tempDamage;
             }
             else if (maxLevel == 50)
             {
                 tempDamage = ((level - 1) * (0.73f / 100.0f) + 0.5f) * this.damageDealthAmount;
-                debuffValue = (int)tempDamage;
+                damageDealt = (int)tempDamage;
             }
             else
             {
                 // Scaling for any other level cap: 0.5x at level 1 plus 0.0051 per level. Example:
                 // level 100 gives 0.5 + 99 * 0.0051 = 1.0049x.
                 tempDamage = ((level - 1) * (51f / 10000.0f) + 0.5f) * this.damageDealthAmount;
-                debuffValue = (int)tempDamage;
+                damageDealt = (int)tempDamage;
             }
             if (isMegaProc)
             {
-                debuffValue *= 2;
+                damageDealt *= 2;
             }
-            enemyRocks[randomRock].TakeDamage(debuffValue, true, rockController, true);
+            enemyRocks[randomRock].TakeDamage(damageDealt, true, rockController, true);
         }
     }
 
@@ -147,7 +147,7 @@ public class LightningAbility : Abilities
     #endregion
     public override bool IsSpellPlaying()
     {
-        return (isSpellPlaying != 0);
+        return (spellsPlaying != 0);
     }
 
     public override int GetAbilityType()

@@ -45,12 +45,12 @@ public class PoisonAbility : Abilities
     }
     IEnumerator StartParticleAnimation()
     {
-        isSpellPlaying++;
+        spellsPlaying++;
         procParticleEffect.Play();
         yield return new WaitForSeconds(playTime);
         procParticleEffect.Stop();
         while (procParticleEffect.isPlaying) yield return 0;
-        isSpellPlaying--;
+        spellsPlaying--;
 
     }
     /// <summary>
@@ -117,7 +117,7 @@ public class PoisonAbility : Abilities
     #endregion
     public override bool IsSpellPlaying()
     {
-       return (isSpellPlaying != 0);
+       return (spellsPlaying != 0);
     }
 
     public override int GetAbilityType()

@@ -109,7 +109,7 @@ public class ResourceAbility : Abilities
 
     public override bool IsSpellPlaying ()
     {
-        return isSpellPlaying != 0;
+        return spellsPlaying != 0;
     }
 
     public override int GetAbilityType()

@@ -40,7 +40,7 @@ public class RockControllerScript : MonoBehaviour {
 	private bool inPhysicsTimerDelay; //For preventing bad rigidbody settings changes while colliding
 	private bool stoneHasMovedTooLong;
 	private bool firstCollisionWithTerrain;
-	private RockControllerScript lastAttackedByThisRock;
+	private RockControllerScript lastAttacker;
 	private float bonusSpeedPercentage;
 	private int bonusDamageForOneRound;
 	private int bonusDamagePersistent;
@@ -125,12 +125,10 @@ public class RockControllerScript : MonoBehaviour {
 	
 	private void CheckAbility()
 	{
-		int currentAbilityType = ability.GetAbilityType();
-				
-		switch(currentAbilityType)
+		switch(ability.GetAbilityType())
 		{
 		//Melee
-		case 0:
+		case (int)Abilities.AbilityType.TYPE_DAMAGE:
 			break;
 			
 		//Instant
@@ -138,15 +136,15 @@ public class RockControllerScript : MonoBehaviour {
 			break;
 			
 		//Versus Melee
-		case 1:
+		case (int)Abilities.AbilityType.TYPE_HEAL:
 			break;
 			
 		//On Death Melee
-		case 3:
+		case (int)Abilities.AbilityType.TYPE_RESURRECT:
 			break;
 			
 		//Alive Passive
-		case 2:
+		case (int)Abilities.AbilityType.TYPE_SPECIAL:
 			ability.TriggerAbilityEffect(GetFriendlyRocks(), GetEnemyRocks(), this, null, false, rockData.GetCurrentLevel(), rockData.GetRockMaxLevel());
 			break;
 		default:
@@ -258,7 +256,7 @@ public class RockControllerScript : MonoBehaviour {
 					}
 					
 					//TriggerAbility
-					if(ability.GetAbilityType() == 1 && !hasAbilityProccedThisTurn)
+					if(ability.GetAbilityType() == (int)Abilities.AbilityType.TYPE_HEAL && !hasAbilityProccedThisTurn)
 					{
 						if(rockData.GetAbilityProc())
 						{
@@ -301,7 +299,7 @@ public class RockControllerScript : MonoBehaviour {
 						hasAbilityProccedThisTurn = true;
 					}
 					
-					if(ability.GetAbilityType() == 0 && !hasAbilityProccedThisTurn)
+					if(ability.GetAbilityType() == (int)Abilities.AbilityType.TYPE_DAMAGE && !hasAbilityProccedThisTurn)
 					{
 						if(rockData.GetAbilityProc())
 						{
@@ -489,7 +487,7 @@ public class RockControllerScript : MonoBehaviour {
 		}
 		
 		//Trigger Ability if necessary of types 3(death) or 4(instant)
-		if(ability.GetAbilityType() == 3 && !hasAbilityProccedThisTurn)
+		if(ability.GetAbilityType() == (int)Abilities.AbilityType.TYPE_RESURRECT && !hasAbilityProccedThisTurn)
 		{
 			if(rockData.GetAbilityProc())
 			{
@@ -497,7 +495,7 @@ public class RockControllerScript : MonoBehaviour {
 					GetFriendlyRocks(), 
 					GetEnemyRocks(), 
 					this, 
-					lastAttackedByThisRock,
+					lastAttacker,
 					true, rockData.GetCurrentLevel(), rockData.GetRockMaxLevel());
 				
 				PlayAbilityText("Mega", "0", true);
@@ -508,7 +506,7 @@ public class RockControllerScript : MonoBehaviour {
 					GetFriendlyRocks(), 
 					GetEnemyRocks(), 
 					this, 
-					lastAttackedByThisRock,
+					lastAttacker,
 					false, rockData.GetCurrentLevel(), rockData.GetRockMaxLevel());
 			}
 			
@@ -1108,7 +1106,7 @@ public class RockControllerScript : MonoBehaviour {
 			{
 				int diminishingReturnsExp = diminishingReturnsCounter - specialDimishingReturnsDebuff;
 				
-				float damagef = (float)damageProvided;
+				float damagef = damageProvided;
 				for(int i=0; i<diminishingReturnsExp; i++)
 				{	
 					damagef = damagef * 0.5f;
@@ -1125,9 +1123,9 @@ public class RockControllerScript : MonoBehaviour {
 		PlayAbilityText("Damage", damageProvided.ToString(), false);
 		hitpoints = hitpoints - damageProvided;
 		
-		if(ability.GetAbilityType() == 3 && attacker != null)
+		if(ability.GetAbilityType() == (int)Abilities.AbilityType.TYPE_RESURRECT && attacker != null)
 		{
-			lastAttackedByThisRock = attacker;
+			lastAttacker = attacker;
 		}
 		
 		if(Controllers.GetGameController().isOnlinePlay && sendToRPC)

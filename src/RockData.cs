@@ -7,7 +7,6 @@ using System.Collections.Generic;
 /// </summary>
 public class RockData
 {
-	// Game data: the numbers the callers leave open.
 	// Max level by evolution: 30, 50, 70 (the abilities scale on 30 / 50 / other).
 	const int basicMaxLevel = 30;
 	const int maxLevelPerEvolution = 20;

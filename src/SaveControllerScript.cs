@@ -11,7 +11,6 @@ using System.IO;
 /// </summary>
 public class SaveControllerScript : MonoBehaviour
 {
-	// Game data: the numbers the callers leave open.
 	private const string SAVE_FILE = "save.txt";
 	private const string DEFAULT_NAME = "Player";
 	// Negative progress is the tutorial step; InitializeTutorial starts step 1 at step 2.

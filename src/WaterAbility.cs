@@ -17,7 +17,7 @@ public class WaterAbility : Abilities
 	
  	void Start()
     {
-        abilityType = 0;
+        this.abilityType = (int)AbilityType.TYPE_DAMAGE;
         // Assumes the rock controller is a sibling under the same parent, so this object must be
         // parented before Start runs.
         rockController = transform.parent.GetComponentInChildren<RockControllerScript>();
@@ -49,7 +49,7 @@ public class WaterAbility : Abilities
 	{
         // Counter rather than a flag, so overlapping animations keep IsSpellPlaying true until the
         // last one finishes.
-        isSpellPlaying++;
+        spellsPlaying++;
 		procParticleEffect.Play();
 		yield return new WaitForSeconds(playTime);
 		procParticleEffect.Stop();
@@ -61,10 +61,10 @@ public class WaterAbility : Abilities
 			yield return 0;
 		}
 
-        isSpellPlaying--;
+        spellsPlaying--;
 	}
 
-	void BuffAllAlliesSpeed(List<RockControllerScript> allyRocks, bool isMegaProc, int level, int maxLevel)
+	void BuffAllAlliesDiminishingReturns(List<RockControllerScript> allyRocks, bool isMegaProc, int level, int maxLevel)
 	{
         rockController.PlayVisual(true);
         rockController.PlaySound(true);
@@ -106,7 +106,7 @@ public class WaterAbility : Abilities
 
 	public override void TriggerAbilityEffect (List<RockControllerScript> friendlyRocks, List<RockControllerScript> enemyRocks, RockControllerScript self, RockControllerScript target, bool isMegaProc, int level, int maxLevel)
 	{
-		BuffAllAlliesSpeed(friendlyRocks, isMegaProc, level, maxLevel);
+		BuffAllAlliesDiminishingReturns(friendlyRocks, isMegaProc, level, maxLevel);
 	}
 
 	public override void Reset ()
@@ -116,7 +116,7 @@ public class WaterAbility : Abilities
 
     public override bool IsSpellPlaying ()
     {
-        return isSpellPlaying != 0;
+        return spellsPlaying != 0;
     }
 
     public override int GetAbilityType()
