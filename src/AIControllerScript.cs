@@ -11,7 +11,7 @@ public class AIControllerScript : MonoBehaviour
     List<RockControllerScript> redRocks;
     List<RockControllerScript> blueRocks;
 
-	int currentTarget;
+	int strikerIndex;
 
     string difficulty;
 
@@ -21,7 +21,7 @@ public class AIControllerScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		currentTarget = 0;
+		strikerIndex = 0;
 
         aiFriendlyMoveController = GetComponent<AIFriendlyMoveCalculatorScript>();
         aiEnemyMoveController = GetComponent<AIEnemyMoveCalculatorScript>();
@@ -42,7 +42,7 @@ public class AIControllerScript : MonoBehaviour
 	void MakeMove(Vector3 force)
 	{
 		// move rock and let system update
-		redRocks[currentTarget].AddForce(force);
+		redRocks[strikerIndex].AddForce(force);
 
 		// set gamestate back to processing move
 		gameController.SetState("Processing Move");
@@ -51,13 +51,13 @@ public class AIControllerScript : MonoBehaviour
 	// function that determines the force required for the ai to make an offensive move
 	Vector3 CalculateBestMove()
 	{
-		// currentTarget is the index of the rock the AI is moving, set by ActivateAI.
-		Vector3 strikerPosition = redRocks[currentTarget].transform.position;
+		// strikerIndex is the index of the rock the AI is moving, set by ActivateAI.
+		Vector3 strikerPosition = redRocks[strikerIndex].transform.position;
 
 		int blueRockCount = blueRocks.Count;
         int redRockCount = redRocks.Count;
 
-		int strikingRockPlayerIndex = 0;
+		int targetIndex = 0;
 
 		// Starting at max so any live rock is closer.
 		float distance = float.MaxValue;
@@ -73,7 +73,7 @@ public class AIControllerScript : MonoBehaviour
                 if (temp < distance)
                 {
                     distance = temp;
-                    strikingRockPlayerIndex = i;
+                    targetIndex = i;
                 }
             }
 		}
@@ -82,13 +82,13 @@ public class AIControllerScript : MonoBehaviour
         {
             // Red rocks compete with blue ones by distance; only living teammates with ability
             // type 0, other than the striker itself, count.
-            if (redRocks[i].isAlive() && redRocks[currentTarget] != redRocks[i] && redRocks[i].ability.GetAbilityType() == (int)Abilities.AbilityType.TYPE_DAMAGE)
+            if (redRocks[i].isAlive() && redRocks[strikerIndex] != redRocks[i] && redRocks[i].ability.GetAbilityType() == (int)Abilities.AbilityType.TYPE_DAMAGE)
             {
                 float temp = (redRocks[i].transform.position - strikerPosition).magnitude;
                 if (temp < distance)
                 {
                     distance = temp;
-                    strikingRockPlayerIndex = i;
+                    targetIndex = i;
                     // Set on each closer red rock, so the nearest overall wins.
                     useAIRocks = true;
                 }
@@ -98,12 +98,12 @@ public class AIControllerScript : MonoBehaviour
 		Vector3 direction;
         if (useAIRocks)
         {
-            direction = (redRocks[strikingRockPlayerIndex].transform.position - strikerPosition).normalized;
+            direction = (redRocks[targetIndex].transform.position - strikerPosition).normalized;
         }
         else
         {
             // If no live target exists, index 0 of blue rocks is aimed at.
-            direction = (blueRocks[strikingRockPlayerIndex].transform.position - strikerPosition).normalized;
+            direction = (blueRocks[targetIndex].transform.position - strikerPosition).normalized;
         }
 		// using AI's data find the direction between the target rock and its own
 		// then normalize it and scale it to 50
@@ -130,7 +130,7 @@ public class AIControllerScript : MonoBehaviour
 	/// </summary>
 	public void ActivateAI(int rockID)
 	{
-		currentTarget = rockID;
+		strikerIndex = rockID;
 		MakeMove(CalculateBestMove());
 	}
 }

@@ -32,13 +32,13 @@ public class AIFriendlyMoveCalculatorScript : MonoBehaviour {
 
 	// make list of rocks with id and positive or negative weight
 	// could make alive rocks a list of rock objects
-	private void CreateAliveListAndSetWeights(List<RockControllerScript> enemyRocks) {
+	private void CreateAliveListAndSetWeights(List<RockControllerScript> friendlyRocks) {
 		// Dead rocks get no Rock entry, so they never appear in the tree; with no alive rocks the
 		// root becomes the only leaf.
-		for (int i = 0; i < enemyRocks.Count; i++) {
-			if (enemyRocks [i].isAlive ()) {
+		for (int i = 0; i < friendlyRocks.Count; i++) {
+			if (friendlyRocks [i].isAlive ()) {
 				Rock r = new Rock ();
-				r.rockID = enemyRocks [i].GetID ();
+				r.rockID = friendlyRocks [i].GetID ();
 				// Unity's integer Random.Range excludes the max, so weights are 0 through 9 and a
 				// fresh set is drawn on every call.
 				r.individualValue = Random.Range (0,10);

@@ -518,43 +518,43 @@ public class GameControllerScript : MonoBehaviour
         var minerals = 0;
         var exp = 0;
         var stoneExp = 0;
-        var result = Controllers.GetRewardController();
+        var rewardController = Controllers.GetRewardController();
 
-        // Level -1 gives a flat 100 minerals plus what was picked up, three of resource type 9,
-        // and a one in five chance of one of type 10.
+        // Level -1 gives a flat 100 minerals plus what was picked up, three energy, and a one in
+        // five chance of a ruby.
         if (currentSinglePlayerLevel == -1)
         {
             exp = 0;
-            minerals = 100 + result.GetMineralRewards();
+            minerals = 100 + rewardController.GetMineralRewards();
             stoneExp = 0;
             // Added to the tally before it is read by ShowVictory, so these count as reward items.
-            result.AddValue(9, 3);
+            rewardController.AddValue((int)OBJECTS.ENERGY, 3);
 
             if(UnityEngine.Random.Range(0,5) == 0)
             {
-                result.AddValue(10, 1);
+                rewardController.AddValue((int)OBJECTS.RUBY, 1);
             }
         }
         else if (currentSinglePlayerLevel == -10)
         {
             exp = 180;
-            minerals = 200 + result.GetMineralRewards();
+            minerals = 200 + rewardController.GetMineralRewards();
             stoneExp = 0;
 
             if (Controllers.GetTutorialController().InThirdTutorial())
             {
-                result.AddValue(1, 1);
+                rewardController.AddValue((int)OBJECTS.BRONZEEXP, 1);
             }
         }
         else if (currentSinglePlayerLevel <= survivalMode)
         {
-            minerals = result.GetMineralRewards();
+            minerals = rewardController.GetMineralRewards();
             exp = 200;
             stoneExp = 200;
         }
         else
         {
-            minerals = result.GetMineralRewards() + Controllers.GetStageController().GetMineralRewards(currentSinglePlayerLevel);
+            minerals = rewardController.GetMineralRewards() + Controllers.GetStageController().GetMineralRewards(currentSinglePlayerLevel);
             exp = Controllers.GetStageController().GetPlayerEXP(currentSinglePlayerLevel);
             stoneExp = Controllers.GetStageController().GetStoneEXP(currentSinglePlayerLevel);
         }
@@ -580,7 +580,7 @@ public class GameControllerScript : MonoBehaviour
         }
         else
         {
-                Controllers.GetUIController().ShowVictory(result.GetStoneRewards(), result.GetItemRewards(), minerals, exp, stoneExp);
+                Controllers.GetUIController().ShowVictory(rewardController.GetStoneRewards(), rewardController.GetItemRewards(), minerals, exp, stoneExp);
         }
 
 

@@ -109,12 +109,12 @@ public class SceneControllerScript : MonoBehaviour
         rockData[2] = new RockData(2, 70, false);
         rockData[3] = new RockData(1, 70, false);
         rockData[4] = new RockData(1, 70, false);
-        RockData[] rockDataED = new RockData[5];
-        rockDataED[0] = new RockData(3, 70, false);
-        rockDataED[1] = new RockData(4, 70, false);
-        rockDataED[2] = new RockData(-1, 70, false);
-        rockDataED[3] = new RockData(-1, 70, false);
-        rockDataED[4] = new RockData(-1, 70, false);
+        RockData[] enemyRockData = new RockData[5];
+        enemyRockData[0] = new RockData(3, 70, false);
+        enemyRockData[1] = new RockData(4, 70, false);
+        enemyRockData[2] = new RockData(-1, 70, false);
+        enemyRockData[3] = new RockData(-1, 70, false);
+        enemyRockData[4] = new RockData(-1, 70, false);
 		
 		Controllers.GetGameController().currentSinglePlayerLevel = -1;
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
@@ -139,12 +139,12 @@ public class SceneControllerScript : MonoBehaviour
 			}
 		}
     	// ------------------------------------------------------- Instantiate Enemies -------------- //
-		for(i = 0; i < rockDataED.Length; i++)
+		for(i = 0; i < enemyRockData.Length; i++)
 		{
-			if (rockDataED[i].rockIndex != -1) // -1 is the code for empty input
+			if (enemyRockData[i].rockIndex != -1) // -1 is the code for empty input
 			{
-			GameObject rock = Instantiate(rockPrefabs[rockDataED[i].rockIndex], rockSpawnPoint[i].transform.position, rockSpawnPoint[i].transform.rotation) as GameObject;
-            rock.GetComponentInChildren<RockControllerScript>().SetID(redRocks.Count, 0, rockDataED[i]);
+			GameObject rock = Instantiate(rockPrefabs[enemyRockData[i].rockIndex], rockSpawnPoint[i].transform.position, rockSpawnPoint[i].transform.rotation) as GameObject;
+            rock.GetComponentInChildren<RockControllerScript>().SetID(redRocks.Count, 0, enemyRockData[i]);
 			redRocks.Add(rock.GetComponentInChildren<RockControllerScript>());
 			}
 		}
@@ -152,8 +152,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetAIController().SetAIControl(redRocks, blueRocks, string.Empty);
 		// Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
-		GameObject currentCamera = mainCamera;
-		currentCamera.transform.rotation = cameraBlue.rotation;
+		mainCamera.transform.rotation = cameraBlue.rotation;
 	}
 	
 	
@@ -622,8 +621,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetAIController().SetAIControl(redRocks, blueRocks, string.Empty);
 		// Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
-		GameObject currentCamera = mainCamera;
-		currentCamera.transform.rotation = cameraBlue.rotation;
+		mainCamera.transform.rotation = cameraBlue.rotation;
 	}
 	
 	/// <summary>
@@ -669,8 +667,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetAIController().SetAIControl(redRocks, blueRocks, Controllers.GetStageController().GetStageDifficulty(stage));
 		// Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
-		GameObject currentCamera = mainCamera;
-		currentCamera.transform.rotation = cameraBlue.rotation;
+		mainCamera.transform.rotation = cameraBlue.rotation;
 	}
 	
 	/// <summary>
@@ -686,9 +683,9 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetGameController().currentSinglePlayerLevel = puzzleMode;
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,2);
-		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
-        currentTerrain = randCrap;
+		int terrainNumber = UnityEngine.Random.Range(0,2);
+		floor = Instantiate(terrainPrefab[terrainNumber], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
+        currentTerrain = terrainNumber;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
 		playerResourceUI = Instantiate(playerResource) as GameObject;
 		playerResourceUI.transform.parent = gameObject.transform;
@@ -718,8 +715,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetAIController().SetAIControl(redRocks, blueRocks, "Insane");
 		// Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
-		GameObject currentCamera = mainCamera;
-		currentCamera.transform.rotation = cameraBlue.rotation;
+		mainCamera.transform.rotation = cameraBlue.rotation;
 	}
 	
 	public void LoadAllRandomGame()
@@ -729,9 +725,9 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetGameController().currentSinglePlayerLevel = allRandomMode;
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,2);
-		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
-        currentTerrain = randCrap;
+		int terrainNumber = UnityEngine.Random.Range(0,2);
+		floor = Instantiate(terrainPrefab[terrainNumber], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
+        currentTerrain = terrainNumber;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
 		playerResourceUI = Instantiate(playerResource) as GameObject;
 		playerResourceUI.transform.parent = gameObject.transform;
@@ -761,8 +757,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetAIController().SetAIControl(redRocks, blueRocks, "Insane");
 		// Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
-		GameObject currentCamera = mainCamera;
-		currentCamera.transform.rotation = cameraBlue.rotation;
+		mainCamera.transform.rotation = cameraBlue.rotation;
 	}
 	
 	/// <summary>
@@ -778,9 +773,9 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetGameController().currentSinglePlayerLevel = survivalMode;
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,2);
-		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
-        currentTerrain = randCrap;
+		int terrainNumber = UnityEngine.Random.Range(0,2);
+		floor = Instantiate(terrainPrefab[terrainNumber], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
+        currentTerrain = terrainNumber;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
 		playerResourceUI = Instantiate(playerResource) as GameObject;
 		playerResourceUI.transform.parent = gameObject.transform;
@@ -810,8 +805,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetAIController().SetAIControl(redRocks, blueRocks, "Insane");
 		// Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
-		GameObject currentCamera = mainCamera;
-		currentCamera.transform.rotation = cameraBlue.rotation;
+		mainCamera.transform.rotation = cameraBlue.rotation;
 	}
 	
 	/// <summary>
@@ -821,9 +815,9 @@ public class SceneControllerScript : MonoBehaviour
 	{
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,2);
-		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
-        currentTerrain = randCrap;
+		int terrainNumber = UnityEngine.Random.Range(0,2);
+		floor = Instantiate(terrainPrefab[terrainNumber], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
+        currentTerrain = terrainNumber;
 		int maxRockLevelInStage = 0;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
 		playerResourceUI = Instantiate(playerResource) as GameObject;
@@ -862,8 +856,7 @@ public class SceneControllerScript : MonoBehaviour
 		Controllers.GetAIController().SetAIControl(redRocks, blueRocks, string.Empty);
 		// Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
-		GameObject currentCamera = mainCamera;
-		currentCamera.transform.rotation = cameraBlue.rotation;
+		mainCamera.transform.rotation = cameraBlue.rotation;
 		Controllers.GetGameController().isFightingGod = true;
         opponentName = "Pandaro";
         // Turn off Choose Difficuly Menu and Start Match
@@ -1047,9 +1040,9 @@ public class SceneControllerScript : MonoBehaviour
 	{
     	// ------------------------------------------------------- Instantiate Terrain Prefab ------- //
 		GameObject terrainLocation = GameObject.Find("TerrainLocation");
-		int randCrap = UnityEngine.Random.Range(0,2);
-		floor = Instantiate(terrainPrefab[randCrap], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
-        currentTerrain = randCrap;
+		int terrainNumber = UnityEngine.Random.Range(0,2);
+		floor = Instantiate(terrainPrefab[terrainNumber], terrainLocation.transform.position, terrainLocation.transform.rotation) as GameObject;
+        currentTerrain = terrainNumber;
 		// ------------------------------------------------------- Instantiate Player Resource ------- //
 		playerResourceUI = Instantiate(playerResource) as GameObject;
 		playerResourceUI.transform.parent = gameObject.transform;
@@ -1057,14 +1050,14 @@ public class SceneControllerScript : MonoBehaviour
 			playerResourceUI.transform.position = new Vector3(0, 30, 120);
 		else
 			playerResourceUI.transform.position = new Vector3(0, 30, 37);
-		int random = Controllers.GetGameController().GetPlayerID();
+		int myPlayerID = Controllers.GetGameController().GetPlayerID();
 		// ------------------------------------------------------- Instantiate My Rocks --------- //
 		for(int i = 0; i < Controllers.GetSaveController().GetEquipCount( ) ; i++)
 		{
 			if (Controllers.GetSaveController().GetEquiped()[i].rockIndex != -1) // -1 is the code for empty input
 			{
-				GameObject rock = Instantiate(rockPrefabs[Controllers.GetSaveController().GetEquiped()[i].rockIndex], rockSpawnPoint[i + 5 * random].transform.position, rockSpawnPoint[i + 5 * random].transform.rotation) as GameObject;
-				if (random == 1)
+				GameObject rock = Instantiate(rockPrefabs[Controllers.GetSaveController().GetEquiped()[i].rockIndex], rockSpawnPoint[i + 5 * myPlayerID].transform.position, rockSpawnPoint[i + 5 * myPlayerID].transform.rotation) as GameObject;
+				if (myPlayerID == 1)
 				{
 					rock.GetComponentInChildren<RockControllerScript>().SetID(blueRocks.Count, Controllers.GetGameController().GetPlayerID(), Controllers.GetSaveController().GetEquiped()[i]);
 					blueRocks.Add(rock.GetComponentInChildren<RockControllerScript>());
@@ -1106,14 +1099,13 @@ public class SceneControllerScript : MonoBehaviour
         // Pass Rock Lists to Game Controller
 		Controllers.GetGameController().SetRockLists(redRocks, blueRocks);
 		InitializeTracers();
-		GameObject currentCamera = mainCamera;
-		if (random == 0)
+		if (myPlayerID == 0)
 		{
-			currentCamera.transform.rotation = cameraRed.rotation;
+			mainCamera.transform.rotation = cameraRed.rotation;
 		}
 		else
 		{
-			currentCamera.transform.rotation = cameraBlue.rotation;
+			mainCamera.transform.rotation = cameraBlue.rotation;
 		}
 	}
 

@@ -10,7 +10,7 @@ public class TouchControllerScript : MonoBehaviour {
 	
 	public Vector3 camCenter;
 	private Vector3 currentPos;
-	private Vector3 lastFramePost;
+	private Vector3 lastFramePos;
 	private Vector3 mouseTriggerLoc;
 		
 	private Vector2 swipeStartPosition;
@@ -171,11 +171,11 @@ public class TouchControllerScript : MonoBehaviour {
         RaycastHit hit;
         if (Physics.Raycast(ray.origin, ray.direction, out hit))
        	{
-       			RockControllerScript bounce = hit.transform.gameObject.GetComponent<RockControllerScript>();
+       			RockControllerScript touchedRock = hit.transform.gameObject.GetComponent<RockControllerScript>();
             	
-            	if(bounce != null){
+            	if(touchedRock != null){
             		
-	    			bounce.popDictionaryUp();
+	    			touchedRock.popDictionaryUp();
 	    		}
        		
         }
@@ -244,19 +244,19 @@ public class TouchControllerScript : MonoBehaviour {
 				// A press moves currentPos to the press point, so on the first frame the segment has
 				// zero length and no stone is hit until the pointer moves.
 				if(trackLastFrame){
-					lastFramePost = currentPos;
+					lastFramePos = currentPos;
 				}else{
-					lastFramePost = transform.position;
+					lastFramePos = transform.position;
 
 				}
 				currentPos = transform.position;
 				
-				Vector3 direction = (currentPos -  lastFramePost).normalized;
-				float speed = (currentPos -  lastFramePost).magnitude;
+				Vector3 direction = (currentPos -  lastFramePos).normalized;
+				float speed = (currentPos -  lastFramePos).magnitude;
 				
 				// The cast runs from last frame's drag point to this one, so any stone crossed
 				// during the frame is found even if the pointer never stops on it.
-				RaycastHit[] hits = Physics.RaycastAll(lastFramePost,direction,speed);
+				RaycastHit[] hits = Physics.RaycastAll(lastFramePos,direction,speed);
 		
 				for(int i = 0; i < hits.Length; i++){
 					// Only rocks whose object name starts with the current player ID and that are
@@ -265,11 +265,10 @@ public class TouchControllerScript : MonoBehaviour {
 					if(hits[i].collider.gameObject.name.Substring(0,1) == gameController.GetPlayerID().ToString() && hits[i].collider.gameObject.GetComponent<RockControllerScript>().IsActive()){
 						endTurn = true;
 						
-						Vector3 dir = direction;
 						// Force grows with the world distance moved this frame times the saved
 						// sensitivity, so a faster drag launches harder.
 						float forceMod = speed * saveController.GetForceSensitivity();
-						hits[i].collider.gameObject.GetComponent<RockControllerScript>().AddForce(dir * forceMod);
+						hits[i].collider.gameObject.GetComponent<RockControllerScript>().AddForce(direction * forceMod);
 						if(!Controllers.GetTutorialController().unlimitedTurn){
 							hits[i].collider.gameObject.GetComponent<RockControllerScript>().CloseMarker();
 							gameController.SetState("Processing Move");
@@ -284,15 +283,15 @@ public class TouchControllerScript : MonoBehaviour {
 				
 				
 				if(trackLastFrame){
-					lastFramePost = currentPos;
+					lastFramePos = currentPos;
 				}else{
-					lastFramePost = transform.position;
+					lastFramePos = transform.position;
 
 				}
 				currentPos = transform.position;
 				
-				Vector3 direction = (currentPos -  lastFramePost).normalized;
-				float speed = (currentPos -  lastFramePost).magnitude;
+				Vector3 direction = (currentPos -  lastFramePos).normalized;
+				float speed = (currentPos -  lastFramePos).magnitude;
 				if(speed > 2f){
             		Controllers.GetUIController().Swiped();
             	}
