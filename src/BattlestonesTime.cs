@@ -22,7 +22,7 @@ public class BattlestonesTime : MonoBehaviour {
 
     private void GetOnlineDate()
     {
-        DateTime dummyDate = DateTime.UtcNow;
+        DateTime date = DateTime.UtcNow;
         hasGottenOnlineTime = false;
 
         try
@@ -34,8 +34,7 @@ public class BattlestonesTime : MonoBehaviour {
             {
                 string response = reader.ReadToEnd();
                 string utcDateTimeString = response.Substring(7, 17);
-                DateTime utcDateTime = DateTime.ParseExact(utcDateTimeString, "yy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
-                dummyDate = utcDateTime;
+                date = DateTime.ParseExact(utcDateTimeString, "yy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
             }
             hasGottenOnlineTime = true;
         }
@@ -43,7 +42,7 @@ public class BattlestonesTime : MonoBehaviour {
         {
         }
 
-        this.onlineDate = dummyDate;
+        this.onlineDate = date;
     }
 
 	public void LockTimeAtPause()
@@ -70,15 +69,12 @@ public class BattlestonesTime : MonoBehaviour {
 
     public DateTime GetTimeStamp(int toMinusInMinutes)
     {
-        DateTime storeDate = this.onlineDate;
-        storeDate = storeDate.AddMinutes(-toMinusInMinutes);
-        return storeDate;
+        return this.onlineDate.AddMinutes(-toMinusInMinutes);
     }
 
     public int GetTimeDifference(DateTime previousDateTime)
     {
         TimeSpan timeDif = this.onlineDate.Subtract(previousDateTime);
-        int result = (int)timeDif.TotalMinutes;
-        return result;
+        return (int)timeDif.TotalMinutes;
     }
 }

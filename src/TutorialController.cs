@@ -64,29 +64,29 @@ public class TutorialController : MonoBehaviour
             if (Controllers.GetSaveController().GetPlayerProgress() < 0)
             {
                 // Progress is stored negated, so -7 gives step 7.
-                int tempLoc = Controllers.GetSaveController().GetPlayerProgress() * -1;
+                int step = Controllers.GetSaveController().GetPlayerProgress() * -1;
 
-                if (tutorialProgress != tempLoc)
+                if (tutorialProgress != step)
                 {
                     Controllers.GetAudioController().PlayNewTutorial();
-                    if (tempLoc == 1)
+                    if (step == 1)
                     {
                         Controllers.GetUIController().ChangePlayerNameFirstTime();
                         Controllers.GetUIController().SwitchMenuButtons(false);
                     }
-                    else if (tempLoc == 2)//welcome message
+                    else if (step == 2)//welcome message
                     {
                         SetTutorialText("Welcome to Monster Stones " + Controllers.GetSaveController().GetPlayerName() + "!\n" +
                                         "This tutorial will teach you everything you need to know!", string.Empty, true, 6);
                         Controllers.GetUIController().SwitchMenuButtons(false);
 
                     }
-                    else if (tempLoc == 3)//before battle
+                    else if (step == 3)//before battle
                     {
                         SetTutorialText("Before we go into battle, you need a monster stone!", string.Empty, true, 6);
                         Controllers.GetUIController().SwitchMenuButtons(false);
                     }
-                    else if (tempLoc == 4)//equip dragonstone to initial slot 1
+                    else if (step == 4)//equip dragonstone to initial slot 1
                     {
                         SetTutorialText("Here have this one, it is very POWERFUL!", string.Empty, true, 6);
                         Controllers.GetUIController().SwitchMenuButtons(false);
@@ -94,47 +94,47 @@ public class TutorialController : MonoBehaviour
                         // equipped before the first battle loads.
                         Controllers.GetSaveController().GetEquiped()[0] = new RockData(0, 0, true);
                     }
-                    else if (tempLoc == 5)//battle intro
+                    else if (step == 5)//battle intro
                     {
                         SetTutorialText("Monster Stones is a game where you SWIPE your STONES at the CORRECT ANGLE and FORCE to DESTROY your enemies", string.Empty, true, 6);
                         Controllers.GetTouchController().ActivateTouchControls(false);
                     }
-                    else if (tempLoc == 6)//puppet v simulated
+                    else if (step == 6)//puppet v simulated
                     {
                         SetTutorialText("Stones with BLUE health bars are under your control", string.Empty, true, 3);
                         Controllers.GetSceneController().FadeStoneHealthDisplay(false);
                     }
-                    else if (tempLoc == 7)//puppet v opponent
+                    else if (step == 7)//puppet v opponent
                     {
                         SetTutorialText("Stones with RED health bars are enemies that must be destroyed!", string.Empty, true, 4);
                         Controllers.GetSceneController().FadeStoneHealthDisplay(true);
 
                     }
-                    else if (tempLoc == 8)//Attack opponent ONCE
+                    else if (step == 8)//Attack opponent ONCE
                     {
                         SetTutorialText("Swipe your stone at the ENEMY to damage them", string.Empty, true, 6);
                         tutorialExtraCollider.SetActive(true);
                     }
-                    else if (tempLoc == 10)//defend yourself
+                    else if (step == 10)//defend yourself
                     {
                         SetTutorialText("Great job! Now it is the ENEMYS turn", string.Empty, true, 6);
                     }
-                    else if (tempLoc == 11)
+                    else if (step == 11)
                     {
                         SetTutorialText("When a stone of yours is HIGHLIGHTED IN BLUE then it is your turn and THAT STONE can ATTACK", string.Empty, true, 0);
 
                         Controllers.GetTouchController().ActivateTouchControls(false);
                     }
-                    else if (tempLoc == 12)//kill your opponent to advance
+                    else if (step == 12)//kill your opponent to advance
                     {
                         SetTutorialText("Great! Defeat ALL ENEMIES to WIN the battle!", string.Empty, true, 6);
                         tutorialExtraCollider.SetActive(false);
                     }
-                    else if (tempLoc == 14)//levele up a stone
+                    else if (step == 14)//levele up a stone
                     {
                         SetTutorialText("Good job you leveled up! Keep leveling up to gain amazing rewards!", string.Empty, true, 6);
                     }
-                    else if (tempLoc == 15) //receive a second starter stone
+                    else if (step == 15) //receive a second starter stone
                     {
                         SetTutorialText("You are awesome! You deserve another POWERFUL monster stone!", string.Empty, true, 6);
                         // The bag is emptied before the stone is added, so after this step it
@@ -142,61 +142,61 @@ public class TutorialController : MonoBehaviour
                         Controllers.GetSaveController().GetStonesInBag().Clear();
                         Controllers.GetSaveController().AddStone(12);
                     }
-                    else if (tempLoc == 16) // enter inventory to get cubstone
+                    else if (step == 16) // enter inventory to get cubstone
                     {
                         Controllers.GetUIController().TurnOn("MainMenu");
                         SetTutorialText("A cubstone, One of my favourites! Let me show you how to equip it", "Tap on the Inventory button", false, 1);
                         Controllers.GetUIController().SwitchMenuButtons(false, "InventoryButton");
                     }
-                    else if (tempLoc == 17) // see our equip dragonstone
+                    else if (step == 17) // see our equip dragonstone
                     {
                         SetTutorialText("You can see your dragonstone EQUIPPED above", string.Empty, true, 1);
                     }
-                    else if (tempLoc == 18) // equip cubstone from inventory
+                    else if (step == 18) // equip cubstone from inventory
                     {
                         SetTutorialText("Now equip your cubstone as well", "Drag your cubstone into an empty equipment slot", false, 2);
                     }
-                    else if (tempLoc == 19) // second battle
+                    else if (step == 19) // second battle
                     {
                         SetTutorialText("Awesome! Let us dive right into another battle!", string.Empty, true, 6);
 
                         Controllers.GetUIController().SwitchMenuButtons(false);
                     }
-                    else if (tempLoc == 20)
+                    else if (step == 20)
                     {
                         SetTutorialText("Each turn only one of your equipped stones will ACTIVATE. Defeat all enemies!", string.Empty, true, 6);
                         pauseTimer = true;
                     }
-                    else if (tempLoc == 21)
+                    else if (step == 21)
                     {
                         SetTutorialText("When ENEMY stones are destroyed, RARE ITEMS may drop! Pick these items up before they VANISH!", string.Empty, true, 6);
                     }
-                    else if (tempLoc == 22) // open inventory
+                    else if (step == 22) // open inventory
                     {
                         SetTutorialText("Good job! Now let us practice LEVELING UP monster stones!", "Tap on the Inventory Button", false, 1);
                         Controllers.GetUIController().SwitchMenuButtons(false, "InventoryButton");
                     }
-                    else if (tempLoc == 23) // find an equipped stone you want to level up
+                    else if (step == 23) // find an equipped stone you want to level up
                     {
                         SetTutorialText("To level up a monster stone send it to the power up menu", "Select an EQUIPPED stone and tap the power up button", false, 1);
                     }
-                    else if (tempLoc == 24) // select energy menu
+                    else if (step == 24) // select energy menu
                     {
                         SetTutorialText("Great! Now select a material stone to fuse with your monster stone", "Tap on the EXPSTONE", false, 1);
                     }
-                    else if (tempLoc == 25) // fuse
+                    else if (step == 25) // fuse
                     {
                         SetTutorialText("Now fuse the expstone with your monster stone to level it up!", "Tap on the fuse button!", false, 2);
                     }
-                    else if (tempLoc == 26) // post fusion dialog
+                    else if (step == 26) // post fusion dialog
                     {
                         SetTutorialText("Alright! Your monster stone has leveled up! Let us go for our final tutorial battle!", string.Empty, true, 6);
                     }
-                    else if (tempLoc == 27) // peak at ability
+                    else if (step == 27) // peak at ability
                     {
                         SetTutorialText("Each monster stone has an ability", "TAP on one of your monster stones to see its ability!", false, 3);
                     }
-                    else if (tempLoc == 28) // show ability
+                    else if (step == 28) // show ability
                     {
                         SetTutorialText("Trigger your monster stones ability!", "SWIPE your DRAGONSTONE onto your CUBSTONE to trigger its ability", false, 0);
                         // Putting the game back into turn processing with unlimitedTurn set lets
@@ -204,18 +204,18 @@ public class TutorialController : MonoBehaviour
                         Controllers.GetGameController().gameState = "Turn Processing";
                         unlimitedTurn = true;
                     }
-                    else if (tempLoc == 29) // after ability explination then final battle
+                    else if (step == 29) // after ability explination then final battle
                     {
                         SetTutorialText("Superb! Learning to use abilities significantly improve your chances of victory! Defeat all enemies!", string.Empty, true, 6);
                     }
-                    else if (tempLoc == 30) // end battle and give second team member
+                    else if (step == 30) // end battle and give second team member
                     {
                         Controllers.GetUIController().SwitchMenuButtons(false);
                         Controllers.GetSaveController().AddRuby(7);
                         Controllers.GetSaveController().AddStone(39);
                         SetTutorialText("Excellent, you must be my best student so far! Here's a super student starter pack!", string.Empty, true, 6);
                     }
-                    else if (tempLoc == 31) // send to pandaro
+                    else if (step == 31) // send to pandaro
                     {
                         Controllers.GetUIController().TurnOn("MainMenu");
                         Controllers.GetUIController().SwitchMenuButtons(false, "EmbodifierButton");
@@ -228,19 +228,19 @@ public class TutorialController : MonoBehaviour
                             Controllers.GetSaveController().AddRuby((8 - Controllers.GetSaveController().GetRubyCount()));
                         }
                     }
-                    else if (tempLoc == 32) // give our stone
+                    else if (step == 32) // give our stone
                     {
                         SetTutorialText("Pandaro devours rubies in order to create monster stones!", "Tap on the One Pull button", false, 0);
                     }
-                    else if (tempLoc == 33) // swipe to get a stone
+                    else if (step == 33) // swipe to get a stone
                     {
                         SetTutorialText("Now swipe down to create a monster stone", "Create a monster stone!", false, 2);
                     }
-                    else if (tempLoc == 34) // got stone
+                    else if (step == 34) // got stone
                     {
                         SetTutorialText("Wow a pandastone, you got a full team of monster stones now! You are now ready to continue your journey alone!", string.Empty, true, 6);
                     }
-                    else if (tempLoc == 35) // tutorial over
+                    else if (step == 35) // tutorial over
                     {
                         Controllers.GetUIController().PopUpMenu.ShowGeneralPopup("Parting Advice!", "Have fun exploring the world of Monster Stones!");
                         Controllers.GetUIController().rewardTimer = 0.0f;
@@ -254,7 +254,7 @@ public class TutorialController : MonoBehaviour
                     hitOnce = false;
                     // Stored after the setup above, so handlers called during setup still see the
                     // previous step.
-                    tutorialProgress = tempLoc;
+                    tutorialProgress = step;
                 }
             }
         }
@@ -273,77 +273,77 @@ public class TutorialController : MonoBehaviour
             Controllers.GetUIController().PopUpMenu.Continue();
 
             inTutorial = true;
-            int tos = Controllers.GetSaveController().GetPlayerProgress() * -1;
+            int step = Controllers.GetSaveController().GetPlayerProgress() * -1;
             // Any step in the first battle section restarts from step 2, so the welcome and first
             // battle are replayed.
-            if (tos > 0 && tos < 13)
+            if (step > 0 && step < 13)
             {
                 Controllers.GetSaveController().SetPlayerExp(0);
-                tos = 2;//SKIP THE FIRST TUTORIAL
+                step = 2;//SKIP THE FIRST TUTORIAL
             }
-            else if (tos >= 13 && tos <= 14)//redone 1
+            else if (step >= 13 && step <= 14)//redone 1
             {
                 Controllers.GetSaveController().SetPlayerExp(180);
                 Controllers.GetSaveController().toAddExp = 0;
                 Controllers.GetSaveController().GetEquiped()[0] = new RockData(0,0,true);
                 // -1 as rockIndex marks an empty equipment slot, the same value checked at step 19
                 // below.
-                Controllers.GetSaveController().GetEquiped()[1] = new RockData(-1, 0, false); ;
-                Controllers.GetSaveController().GetEquiped()[2] = new RockData(-1, 0, false); ;
+                Controllers.GetSaveController().GetEquiped()[1] = new RockData(-1, 0, false);
+                Controllers.GetSaveController().GetEquiped()[2] = new RockData(-1, 0, false);
                 Controllers.GetSaveController().GetStonesInBag().Clear();
-                tos = 14;
+                step = 14;
             }
-            else if (tos >= 15 && tos <= 18)//redone 2
+            else if (step >= 15 && step <= 18)//redone 2
             {
-                tos = 15;
+                step = 15;
                 Controllers.GetSaveController().SetPlayerExp(180);
                 Controllers.GetSaveController().toAddExp = 0;
                 Controllers.GetSaveController().GetEquiped()[0] = new RockData(0, 0, true);
-                Controllers.GetSaveController().GetEquiped()[1] = new RockData(-1, 0, false); ;
-                Controllers.GetSaveController().GetEquiped()[2] = new RockData(-1, 0, false); ;
+                Controllers.GetSaveController().GetEquiped()[1] = new RockData(-1, 0, false);
+                Controllers.GetSaveController().GetEquiped()[2] = new RockData(-1, 0, false);
                 Controllers.GetSaveController().GetStonesInBag().Clear();
             }
-            else if (tos >= 19 && tos <= 21)//redone 3
+            else if (step >= 19 && step <= 21)//redone 3
             {
-                // This sets tos to 2 but the next line always overwrites it with 19, so the check
+                // This sets step to 2 but the next line always overwrites it with 19, so the check
                 // has no effect.
                 if (Controllers.GetSaveController().GetEquiped()[0].rockIndex == -1)
                 {
-                    tos = 2;
+                    step = 2;
                 }
                 Controllers.GetSaveController().SetPlayerExp(180);
                 Controllers.GetSaveController().toAddExp = 0;
-                tos = 19;
+                step = 19;
             }
-            else if (tos >= 22 && tos <= 25)//redone 4
+            else if (step >= 22 && step <= 25)//redone 4
             {
                 Controllers.GetSaveController().SetPlayerExp(360);
                 Controllers.GetSaveController().toAddExp = 0;
-                tos = 22;
+                step = 22;
             }
-            else if (tos >= 26 && tos <= 29)
+            else if (step >= 26 && step <= 29)
             {
                 Controllers.GetSaveController().SetPlayerExp(360);
                 Controllers.GetSaveController().toAddExp = 0;
-                tos = 26;
+                step = 26;
             }
-            else if (tos >= 30 && tos <= 33)
+            else if (step >= 30 && step <= 33)
             {
                 Controllers.GetSaveController().SetPlayerExp(540);
                 Controllers.GetSaveController().toAddExp = 0;
                 // Restarts at 31 rather than 30, so the rubies and stone given at step 30 are not
                 // given twice.
-                tos = 31;
+                step = 31;
             }
-            // One below the target step so Update sees a difference and replays the setup for step
-            // tos.
-            tutorialProgress = tos - 1;
-            if (tos == 2)
+            // One below the target step so Update sees a difference and replays the setup for that
+            // step.
+            tutorialProgress = step - 1;
+            if (step == 2)
             {
                 Controllers.GetSaveController().StampStartDate();
             }
             // Writes the rewound step back so Update and the save agree on it.
-            Controllers.GetSaveController().SetPlayerProgress(-tos);
+            Controllers.GetSaveController().SetPlayerProgress(-step);
             // Update does nothing until this is set, so the tutorial never advances before
             // initialization.
             tutorialInitialized = true;

@@ -25,9 +25,9 @@ public class UIController : MonoBehaviour
     public InGameUIScript gameUI;
 	
 	private bool menuButtonsActive;
-    public float rewardTimer = PVP_TURNLENGTH;
+    public float rewardTimer = ENERGY_INTERVAL;
     public int stageCompleted = -1;
-	private const float PVP_TURNLENGTH = 300f; //This is in seconds
+	private const float ENERGY_INTERVAL = 300f; //This is in seconds
 
 	public UIProgressBar extraExpBar;
 	private bool updateExp;
@@ -208,12 +208,12 @@ public class UIController : MonoBehaviour
 				expToUpdate = Controllers.GetSaveController().GetLevelExp(Controllers.GetSaveController().GetPlayerLevel() + 1) - Controllers.GetSaveController().GetPlayerExp();
 				lvlUp = true;
 			}
-            extraExpBar.value = ((Controllers.GetSaveController().GetLvlProgressForeground() * 1f) + (float)expToUpdate) / (float)Controllers.GetSaveController().GetLvlProgressBackground();
+            extraExpBar.value = ((Controllers.GetSaveController().GetLvlProgressForeground() * 1f) + expToUpdate) / Controllers.GetSaveController().GetLvlProgressBackground();
             greyBackground.FadeIn();
             
             //Increased speed of gaining exp
             float baseMod = 1.8f;
-            float percentExpGained = (expToUpdate * 1f) / (float)Controllers.GetSaveController().GetLvlProgressBackground();
+            float percentExpGained = (expToUpdate * 1f) / Controllers.GetSaveController().GetLvlProgressBackground();
             if(percentExpGained < .1f)
             {
                 percentExpGained = 0.1f;
