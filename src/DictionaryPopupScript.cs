@@ -91,21 +91,21 @@ public class DictionaryPopupScript : MonoBehaviour
 		// Stars come from the position within a family of three, giving 3, 4 or 5 stars; for
 		// example id 13 gives 13 % 3 = 1, so 4 stars. The stars array therefore needs at least
 		// five entries.
-		int starIndex = (stoneIndex % 3) + 3;
+		int starCount = (stoneIndex % 3) + 3;
 		// Exp, mineral and evolve stones use 1 to 3 stars instead of the family rule.
 		if(stoneIndex == 30 || stoneIndex == 33)
 		{
-			starIndex = 1;
+			starCount = 1;
 		}
 		else if(stoneIndex == 31 || stoneIndex == 34)
 		{
-			starIndex = 2;
+			starCount = 2;
 		}
 		else if(stoneIndex == 32 || stoneIndex == 35 || stoneIndex == 36 || stoneIndex == 37)
 		{
-			starIndex = 3;
+			starCount = 3;
 		}
-		stars[starIndex - 1].SetActive(true);
+		stars[starCount - 1].SetActive(true);
 		index = stoneIndex;
 		
 		PopOut();

@@ -7,13 +7,13 @@ public class DictionarySprite : MonoBehaviour
 {
 	void Start()
 	{
-		int number;
+		int stoneIndex;
 		// Objects whose names are not numbers keep their authored sprite.
-		if(int.TryParse(gameObject.name, out number))
+		if(int.TryParse(gameObject.name, out stoneIndex))
 		{
-			string stringValue = Controllers.GetDescriptions().GetSpriteName(number, true);
-			gameObject.GetComponent<UISprite>().spriteName = stringValue;
-			gameObject.GetComponent<UIButton>().normalSprite = stringValue;
+			string spriteName = Controllers.GetDescriptions().GetSpriteName(stoneIndex, true);
+			gameObject.GetComponent<UISprite>().spriteName = spriteName;
+			gameObject.GetComponent<UIButton>().normalSprite = spriteName;
 		}
 	}
 	

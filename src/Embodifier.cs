@@ -389,8 +389,7 @@ int GenerateReward(bool sureSuperRare) {
     int num = 0;
     if (Controllers.GetTutorialController().IsTutorial())
     {
-        num = 39;
-        return num;
+        return 39;
     }
     if(sureSuperRare)  {
         // Example: Random.Range(1,10) returning 4 gives 4*3-1 = 11.

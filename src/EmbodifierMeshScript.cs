@@ -5,7 +5,7 @@ using UnityEngine;
 /// destroying, because .material gives per-renderer instances.
 /// </summary>
 public class EmbodifierMeshScript : MonoBehaviour {
-    MeshRenderer[] rock;
+    MeshRenderer[] renderers;
     Shader unlitShader;
     Shader diffuse;
     Shader diffuseTransparent;
@@ -15,10 +15,10 @@ public class EmbodifierMeshScript : MonoBehaviour {
         {
             unlitShader = Shader.Find("Unlit/Texture");
             diffuse = Shader.Find("Diffuse");
-            rock = GetComponentsInChildren<MeshRenderer>();
-            for (int i = 0; i < rock.Length; i++)
+            renderers = GetComponentsInChildren<MeshRenderer>();
+            for (int i = 0; i < renderers.Length; i++)
             {
-                rock[i].material.shader = unlitShader;
+                renderers[i].material.shader = unlitShader;
             }
         }
     }
@@ -29,9 +29,9 @@ public class EmbodifierMeshScript : MonoBehaviour {
 	public void Destroy () {
         if (!HasTransparency())
         {
-            for (int i = 0; i < rock.Length; i++)
+            for (int i = 0; i < renderers.Length; i++)
             {
-                rock[i].material.shader = diffuse;
+                renderers[i].material.shader = diffuse;
             }
         }
         Destroy(gameObject);

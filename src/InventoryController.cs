@@ -188,17 +188,17 @@ public class InventoryController : MonoBehaviour {
 
                 // Stars are evolutionLevel + 2 for ordinary stones; indices 30-37 get fixed counts
                 // of 1 to 3. The result must fit the stars array length.
-                int evoLevel = currentSelected.rockData.evolutionLevel + 2;
+                int starCount = currentSelected.rockData.evolutionLevel + 2;
                 int currStone = currentSelected.rockData.rockIndex;
 
                 if (currStone == 30 || currStone == 33)
-                    evoLevel = 1;
+                    starCount = 1;
                 else if (currStone == 31 || currStone == 34)
-                    evoLevel = 2;
+                    starCount = 2;
                 else if (currStone == 32 || currStone == 35 || currStone == 36 || currStone == 37)
-                    evoLevel = 3;
+                    starCount = 3;
                 
-                stars[evoLevel - 1].SetActive(true);
+                stars[starCount - 1].SetActive(true);
             }
             else
             {
@@ -483,41 +483,41 @@ public class InventoryController : MonoBehaviour {
         {
             // Overflow counts items past inventory space; stones already queued for removal don't
             // count. For example 25 stones, 20 slots and 2 queued gives 3.
-            int inventoryStoneCount = Controllers.GetSaveController().GetStonesInBag().Count - Controllers.GetSaveController().GetInventorySpace() - removeFromBagList.Count;
-            int inventoryItemCount = Controllers.GetSaveController().GetItemsInBag().Count - Controllers.GetSaveController().GetInventorySpace();
+            int stoneOverflow = Controllers.GetSaveController().GetStonesInBag().Count - Controllers.GetSaveController().GetInventorySpace() - removeFromBagList.Count;
+            int itemOverflow = Controllers.GetSaveController().GetItemsInBag().Count - Controllers.GetSaveController().GetInventorySpace();
 
-            if (inventoryStoneCount < 0)
-                inventoryStoneCount = 0;
+            if (stoneOverflow < 0)
+                stoneOverflow = 0;
 
-            if (inventoryItemCount < 0)
-                inventoryItemCount = 0;
+            if (itemOverflow < 0)
+                itemOverflow = 0;
 
             // Runs every frame but only while no popups are open, so the warning reappears each
             // time it is dismissed while the overflow remains.
-            if (inventoryStoneCount + inventoryItemCount > 0) //if there are thing overflow
+            if (stoneOverflow + itemOverflow > 0) //if there are thing overflow
             {
                 string description = "You have ";
-                string curText = "";
-                string curText2 = "";
-                string curText3 = " that will be destroyed! Buy inventory space?";
-                if (inventoryStoneCount > 0)
+                string stoneText = "";
+                string itemText = "";
+                string endText = " that will be destroyed! Buy inventory space?";
+                if (stoneOverflow > 0)
                 {
-                    curText = inventoryStoneCount + " stone";
-                    if (inventoryStoneCount > 1)
-                        curText += "s";
+                    stoneText = stoneOverflow + " stone";
+                    if (stoneOverflow > 1)
+                        stoneText += "s";
 
-                    curText += " ";
-                    if (inventoryItemCount > 0)
-                        curText += "and ";
+                    stoneText += " ";
+                    if (itemOverflow > 0)
+                        stoneText += "and ";
                 }
 
-                if (inventoryItemCount > 0)
+                if (itemOverflow > 0)
                 {
-                    curText2 = inventoryItemCount + " item";
-                    if (inventoryItemCount > 1)
-                        curText2 += "s";
+                    itemText = itemOverflow + " item";
+                    if (itemOverflow > 1)
+                        itemText += "s";
                 }
-                Controllers.GetUIController().PopUpMenu.ShowConfirmationPopup("Inventory Full!", description + curText + curText2 + curText3, "InventoryFull");
+                Controllers.GetUIController().PopUpMenu.ShowConfirmationPopup("Inventory Full!", description + stoneText + itemText + endText, "InventoryFull");
             }
         }
     }

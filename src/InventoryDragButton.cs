@@ -275,7 +275,7 @@ public class InventoryDragButton : UIDragDropItem
 
                         if (inEquipedGrid)
                         {
-                            indexInSave = Controllers.GetSaveController().AddStone(rockData) + 1 - Controllers.GetInventoryController().removeFromBagList.Count; ;
+                            indexInSave = Controllers.GetSaveController().AddStone(rockData) + 1 - Controllers.GetInventoryController().removeFromBagList.Count;
                         }
                         inEquipedGrid = false;
                     }

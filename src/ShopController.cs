@@ -55,7 +55,7 @@ public class ShopController : MonoBehaviour
         }
     }
 
-    private void BuyRuby(int numberOf)
+    private void BuyRuby(int rubyCount)
     {
         Controllers.GetAudioController().PlayButtonSound();
         TurnOffButtons();
@@ -66,7 +66,7 @@ public class ShopController : MonoBehaviour
         {
             // Product ids follow "<count>_rubies", so BuyRuby(6) looks for "6_rubies"; the store
             // catalogue must use the same ids.
-            if (item.Id == numberOf + "_rubies")
+            if (item.Id == rubyCount + "_rubies")
             {
                 Debug.Log("Item found! , initiating purchase");
                 // Buttons stay disabled after this call; they are only re-enabled elsewhere, so a
