@@ -87,7 +87,7 @@ public class InGameUIScript : MonoBehaviour {
             }
         }
 
-        // setFadedOut is never set to true in the shown code; SetFadedOut has an empty body, so
+        // setFadedOut is never set to true; SetFadedOut has an empty body, so
         // this block does not run.
         if (setFadedOut)
         {
@@ -313,16 +313,16 @@ public class InGameUIScript : MonoBehaviour {
         if (Controllers.GetGameController().currentSinglePlayerLevel == -100)
         {
             Controllers.GetUIController().ShowLegendaryDefeat("You have been defeated on Wave " + Controllers.GetSurvivalController().GetCurrWave() + ".");
-            int enemiesWon = 0;
+            int enemiesKilled = 0;
             List<RockControllerScript> enemyRocks = Controllers.GetSceneController().GetRedRocks();
             for (int enemy = 0; enemy < enemyRocks.Count; enemy++)
             {
                 if (!enemyRocks[enemy].isAlive())
-                    enemiesWon++;
+                    enemiesKilled++;
             }
             // For example 3 of 4 enemy stones dead gives 0.75; with no enemy stones this divides
             // by zero and gives NaN.
-            float percentWon = (float)enemiesWon / (float)enemyRocks.Count;
+            float percentWon = (float)enemiesKilled / (float)enemyRocks.Count;
             Controllers.GetSurvivalController().IncreaseWins(percentWon);
             Controllers.GetSurvivalController().SurvivalRunEnded();
             return;
@@ -472,8 +472,6 @@ public class InGameUIScript : MonoBehaviour {
         enemyName.alpha = 0.0f;
         treasureChest.transform.localScale = Vector3.zero;
         options.transform.localScale = Vector3.zero;
-        playerName.alpha = 0.0f;
-        enemyName.alpha = 0.0f;
         inactive = false;
         poppingOut = false;
         poppingBack = false;

@@ -96,7 +96,7 @@ public class NetworkControllerScript : Photon.MonoBehaviour
         Controllers.GetSceneController().EngageMayanGod();
     }
 
-    #region PRC_METHODS
+    #region RPC_METHODS
 
     [RPC]
     void SetMasterClientInformation(string masterClientName, int rockCount, int emptySlotCount, int[] masterClientRockData, int[] masterClientRockLevels)
