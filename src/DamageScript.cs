@@ -27,7 +27,7 @@ public class DamageScript : MonoBehaviour
                 GUI.DrawTexture(new Rect(dmgLocation.x - (imgSize / 2), Screen.height - dmgLocation.y - (imgSize /2), imgSize, imgSize), dmgTex);
             }
             GUI.skin = dmgFont;
-            GUI.skin.label.fontSize = Mathf.CeilToInt(((float)Screen.height/1136f)*40f);
+            GUI.skin.label.fontSize = Mathf.CeilToInt((Screen.height/1136f)*40f);
             GUI.Label(new Rect(dmgLocation.x + imgSize,
                                Screen.height - dmgLocation.y - imgSize,
                                imgSize * 2,

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class LockScript : MonoBehaviour
 {
-    public LockScript()
-    {
-    }
-
     /// <summary>
     /// Unlocking a slot just hides the lock overlay.
     /// </summary>

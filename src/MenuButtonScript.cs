@@ -1,13 +1,7 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class MenuButtonScript : UIButton
 {
-    public MenuButtonScript()
-    {
-    }
-
     /// <summary>
     /// Escape behaves like the back button, but only when no pop-up is open. Every MenuButtonScript
     /// instance checks this, so several instances can react to one key press.

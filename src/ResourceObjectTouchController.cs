@@ -10,7 +10,7 @@ public class ResourceObjectTouchController : MonoBehaviour
 	private bool hasBeenCollected = false;
 	Renderer[] colorRenderers;
 	Color[] originalMaterialColors;
-	float mineralAutoPick = 2.0f;
+	float timeBeforeFade = 2.0f;
 	List<Material> materialList;
 
 	// Use this for initialization
@@ -34,19 +34,19 @@ public class ResourceObjectTouchController : MonoBehaviour
             {
                 // Tutorials give longer to tap: 6 seconds in the third, 4 in the fifth, else the
                 // default 2.
-                mineralAutoPick = 6.0f;
+                timeBeforeFade = 6.0f;
             }
             else if (Controllers.GetTutorialController().isFifthTutorial())
             {
-                mineralAutoPick = 4.0f;
+                timeBeforeFade = 4.0f;
             }
         }
         else
         {
-            mineralAutoPick = 2.0f;
+            timeBeforeFade = 2.0f;
         }
 
-		yield return new WaitForSeconds(mineralAutoPick);
+		yield return new WaitForSeconds(timeBeforeFade);
 
 		for(int i = 0; i < materialList.Count; i++)
 		{
